@@ -112,7 +112,7 @@ namespace HAPI {
 		/// <summary>
 		/// A null password is passed for a knowledge base that has no password.
 		/// </summary>
-		public Domain(string hkbFileName) : this(hkbFileName, null) {}
+		public Domain(string hkbFileName) : this(hkbFileName, (string)null) {}
 
 		public Domain(string netStringOrFileName, ParseListener parseListener) {
 			unsafe {
