@@ -13,6 +13,7 @@
 enum { H_ERR_NONE = 0, H_ERR_USAGE = 1, H_ERR_IO = 2, H_ERR_NO_MEMORY = 3, H_ERR_TWICE = 5,
        H_ERR_INVALID_NAME = 6, H_ERR_CYCLIC = 7, H_ERR_BAD_KB_PASSWORD = 13, H_ERR_BAD_KB_FORMAT = 16,
        H_ERR_NOT_COMPILED = 17, H_ERR_INVALID_EVIDENCE = 30, H_ERR_PARSE = 33, H_ERR_ERROR = 48 };
+enum { H_ERR_TABLE_TOO_LARGE = 29 };
 enum { H_EQ_NONE = 10, H_EQ_SUM = 11, H_EQ_MAX = 12 };
 enum { H_MODE_NORMAL = 20, H_MODE_FAST = 21 };
 enum { H_CAT_ERROR = -1, H_CAT_FUNCTION = 5, H_CAT_INSTANCE = 6, H_CAT_CHANCE = 7, H_CAT_DECISION = 8,
@@ -113,6 +114,7 @@ struct h_domain {
   h_node **ijt; int nijt; int bk;
   /* memory of a saved KB */
   char *saved;
+  size_t *jstride;              /* joint stride of disc[i] (core.c) */
 };
 
 struct h_cc {
@@ -168,16 +170,34 @@ int dom_dsep(h_domain *d, int nsrc, h_node **src, int nhard, h_node **hard, int 
              int *connected);          /* connected[i] for d->nodes[i] */
 double rng_uniform(h_domain *d);
 double rng_normal(h_domain *d);
+void dom_uncompile(h_domain *d);      /* drops joint, order and the junction tree (its callback) */
 
 /* ---- NET text (net.c) ---- */
 h_domain *net_parse_domain_text(const char *text, h_error_handler_t eh, void *data);
 char *net_write(h_domain *d);         /* NET text of a domain (or class), heap string */
 char *read_file_or_null(const char *name);  /* file contents, or NULL when not a readable file */
+/* Classes of a NET text (or file) into cc; unknown instance classes via get_class(name, cc index, gc_data).
+ * Returns 0, or H_ERR_PARSE (error set, handler told the line; classes made by this call removed). */
+int net_parse_classes_into(const char *text, h_cc *cc, h_get_class_t get_class, void *gc_data,
+                           h_error_handler_t eh, void *data);
 
 /* ---- decisions (decide.c) ---- */
 void dom_compute_utilities(h_domain *d);  /* after dom_run: utilities of nodes and states */
 
 /* ---- learning (learn.c) ---- */
 void node_cases_resize(h_node *n, size_t ncases);
+/* A data set: nrows x ncols strings (rows[r][c], NULL = missing) with column names. */
+typedef struct h_ds { h_bp bp; size_t nrows, ncols; char **names; char ***rows; } h_ds;
+
+/* ---- tables, compile options, knowledge bases (tables.c) ---- */
+enum { H_ERR_BAD_KB_TYPE = 15 };
+/* The one junction tree handle is &d->jt_bp (handed out by h_domain_get_first_junction_tree, which
+ * sets d->jt_alive); whoever uncompiles or frees d calls bp_release(&d->jt_bp). */
+#define JT_DOMAIN(jt) ((h_domain *)((char *)(jt) - offsetof(h_domain, jt_bp)))
+/* KB file: header line (kind 'D' domain or 'C' class collection, FNV-1a hash of the password or of ""
+ * when none, compiled flag) then the NET text. kb_read returns the heap NET text, or NULL with the
+ * error set (io, bad_kb_format, bad_kb_type, bad_kb_password). */
+int kb_write(const char *file, const char *password, char kind, int compiled, const char *text);
+char *kb_read(const char *file, const char *password, char kind, int *compiled);
 
 #endif
