@@ -438,7 +438,7 @@ namespace HAPI {
 		public double GetConflict() {
 			unsafe {
 			double conflict = hcs_CApi.hcs_C.h_domain_get_conflict(hcs_myPointer());
-			ExceptionIxsazo.ThrowIfUnderZero(conflict);
+			ExceptionIxsazo.ThrowException();
 			return conflict;
 			}
 		}
@@ -587,9 +587,8 @@ namespace HAPI {
 		public double GetNormalDeviate(double mean, double variance) {
 			unsafe {
 			double n = hcs_CApi.hcs_C.h_domain_get_normal_deviate(hcs_myPointer(), mean, variance);
-			// A normal deviate can be negative when the mean is low, yet a negative value is still
-			// treated as an error here.
-			ExceptionIxsazo.ThrowIfUnderZero(n);
+			// A normal deviate can be negative, so the error state is checked instead of the sign.
+			ExceptionIxsazo.ThrowException();
 			return n;
 			}
 		}
