@@ -163,6 +163,10 @@ void dom_free(h_domain *d) {
   free(d->nodes); free(d->tables); free(d->list); free(d->order); free(d->initial_order);
   free(d->disc); free(d->joint); free(d->post); free(d->jstride); free(d->name);
   free(d->case_count); free(d->map_cfg); free(d->map_prob); free(d->saved);
+  for (int i = 0; i < d->nsens_out; i++) free(d->sens_sets ? d->sens_sets[i] : NULL);
+  free(d->sens_sets); free(d->sens_out); free(d->sens_state);
+  for (size_t i = 0; i < d->nexpl; i++) free(d->expl[i]);
+  free(d->expl); free(d->expl_score);
   free(d);
 }
 

@@ -54,7 +54,7 @@ namespace HAPI
 			{
 				double o = hcs_CApi.hcs_C.h_node_get_entered_finding(hcs_myPointer(), hcs_TypePruner.prune(state));
 
-				// Findings, beliefs, utilities, entropy and mutual information are signalled as
+				// Findings, beliefs, entropy and mutual information are signalled as
 				// errors when negative, so a native error code never comes back as a value.
 				ExceptionIxsazo.ThrowIfUnderZero(o);
 
@@ -193,7 +193,8 @@ namespace HAPI
 			{
 				double o = hcs_CApi.hcs_C.h_node_get_expected_utility(hcs_myPointer(), hcs_TypePruner.prune(state));
 
-				ExceptionIxsazo.ThrowIfUnderZero(o);
+				// Utilities may be negative: the error state tells of a failure.
+				ExceptionIxsazo.ThrowException();
 
 				return o;
 			}

@@ -37,11 +37,11 @@ namespace HAPI
       }
       
       /// <summary>
-      /// A fixed answer with no native call. It is independent of the kind passed at construction.
+      /// A fixed answer with no native call: the unused (other) kind a utility node is created with.
       /// </summary>
       public override  Kind      GetKind()
       {
-        return Kind.H_KIND_DISCRETE;
+        return Kind.H_KIND_OTHER;
       }
 
       /// <summary>
@@ -78,8 +78,8 @@ namespace HAPI
       {
         // Parent configuration 0 is always the one passed, as the summary states.
         double utility = hcs_CApi.hcs_C.h_node_get_expected_utility(                                               hcs_myPointer(),0);
-        // The result is checked before it is returned, as in every utility getter below.
-        ExceptionIxsazo.ThrowIfUnderZero(utility);
+        // Utilities may be negative, so the error state is checked, as in the getters below.
+        ExceptionIxsazo.ThrowException();
         return utility;
       }
 
@@ -98,7 +98,7 @@ namespace HAPI
       public     unsafe     double      GetVarianceOfUtility()
       {
         double variance = hcs_CApi.hcs_C.h_node_get_variance_of_utility(                                               hcs_myPointer());
-        // The variance goes through the same check as the other getters.
+        // A variance is never negative, so a negative result tells of a failure.
         ExceptionIxsazo.ThrowIfUnderZero(variance);
         return variance;
       }
@@ -119,9 +119,8 @@ namespace HAPI
       ///
       public     unsafe     double      GetMinUtility()
       {
-        // The minimum goes through the same check as the other getters.
         double utility = hcs_CApi.hcs_C.h_node_get_min_utility(                                               hcs_myPointer());
-        ExceptionIxsazo.ThrowIfUnderZero(utility);
+        ExceptionIxsazo.ThrowException();
         return utility;
       }
 
@@ -141,9 +140,8 @@ namespace HAPI
       ///
       public     unsafe     double      GetMaxUtility()
       {
-        // The maximum goes through the same check as the other getters.
         double utility = hcs_CApi.hcs_C.h_node_get_max_utility(                                               hcs_myPointer());
-        ExceptionIxsazo.ThrowIfUnderZero(utility);
+        ExceptionIxsazo.ThrowException();
         return utility;
       }
 
@@ -162,9 +160,8 @@ namespace HAPI
       ///
       public     unsafe     double      GetSampledUtility()
       {
-        // The sampled utility is read from the node and checked like the others.
         double utility = hcs_CApi.hcs_C.h_node_get_sampled_utility(                                               hcs_myPointer());
-        ExceptionIxsazo.ThrowIfUnderZero(utility);
+        ExceptionIxsazo.ThrowException();
         return utility;
       }
 

@@ -655,7 +655,8 @@ using HAPI;
     [DllImport(LIB_NAME, CallingConvention = CallingConvention.Cdecl)]
     internal static extern unsafe hcs_HType.h_status_t h_domain_add_cases(void *domain, void *ds, ulong first_row, ulong number_of_rows);
     /// <summary>
-    /// The out parameter receives the number of doubles in the returned native array.
+    /// The out parameter receives the number of intervals w; the returned native array holds w+1
+    /// bounds (the caller frees it with hcs_free).
     /// </summary>
     [DllImport(LIB_NAME, CallingConvention = CallingConvention.Cdecl)]
     internal static extern unsafe double *h_ds_compute_iem_intervals(void *ds, ulong value_column, ulong class_column, out ulong number_of_intervals);
