@@ -166,7 +166,7 @@ void dom_free(h_domain *d) {
   for (int i = 0; i < d->nsens_out; i++) free(d->sens_sets ? d->sens_sets[i] : NULL);
   free(d->sens_sets); free(d->sens_out); free(d->sens_state);
   for (size_t i = 0; i < d->nexpl; i++) free(d->expl[i]);
-  free(d->expl); free(d->expl_score);
+  free(d->expl); free(d->expl_score); free(d->ijt);
   free(d);
 }
 

@@ -312,7 +312,6 @@ int h_ds_delete(h_ds *ds) {
   return 0;
 }
 void h_ds_set_backpointer(h_ds *ds, int index, h_delete_cb cb) { H_BEGIN; ds->bp.index = index; ds->bp.cb = cb; }
-int h_ds_get_backpointer(h_ds *ds) { H_BEGIN; return ds ? ds->bp.index : -1; }
 long h_ds_get_number_of_columns(h_ds *ds) { H_BEGIN; return ds ? (long)ds->ncols : (h_fail(H_ERR_USAGE), -1); }
 long h_ds_get_number_of_rows(h_ds *ds) { H_BEGIN; return ds ? (long)ds->nrows : (h_fail(H_ERR_USAGE), -1); }
 
