@@ -135,7 +135,6 @@ static int unfold(h_domain *d, h_domain *c, const char *prefix, h_node **pre)
     if (!x || (pre && pre[i])) continue;
     for (j = 0; j < s->npar; j++) node_add_parent(x, map[idx(c, s->parents[j])]);
     copy_table(x, s);
-    if (!m && s->temporal_master_name) m = dom_find(c, s->temporal_master_name);
     if (m) x->temporal_master = map[idx(c, m)];
   }
   for (i = 0; i < n && !r; i++) {
@@ -401,7 +400,6 @@ int h_domain_compute_dbn_predictions(h_domain *d, size_t n)
     s1_advance(&s);
   }
   s1_close(&s);
-  d->npredicted = n;
   return 0;
 }
 
@@ -551,7 +549,7 @@ int h_domain_learn_class_tables(h_domain *d)
     pool(d, a, upd_ml, 0);
     for (i = 0; i < n; i++) if (a[i]) copy_table(d->nodes[i], d->nodes[i]->class_node);
     dom_invalidate(d);
-    if (it > 0 && fabs(ll - old) <= d->ll_tolerance * fabs(ll)) break;
+    if (it > 0 && !(ll - old >= d->ll_tolerance)) break;  /* absolute tolerance, as in learn.c */
     old = ll;
   }
   for (i = 0; i < n; i++)

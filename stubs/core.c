@@ -135,7 +135,6 @@ h_domain *dom_new(int is_class) {
 
 void dom_uncompile(h_domain *d) {
   if (d->compiled) bp_release(&d->jt_bp);
-  d->jt_alive = 0;
   d->compiled = 0; d->triangulated = 0; d->propagated = 0;
   d->equilibrium = H_EQ_NONE;
   free(d->joint); free(d->post); free(d->jstride); free(d->order);
@@ -162,7 +161,7 @@ void dom_free(h_domain *d) {
   bp_release(&d->bp);
   free(d->nodes); free(d->tables); free(d->list); free(d->order); free(d->initial_order);
   free(d->disc); free(d->joint); free(d->post); free(d->jstride); free(d->name);
-  free(d->case_count); free(d->map_cfg); free(d->map_prob); free(d->saved);
+  free(d->case_count); free(d->map_cfg); free(d->map_prob);
   for (int i = 0; i < d->nsens_out; i++) free(d->sens_sets ? d->sens_sets[i] : NULL);
   free(d->sens_sets); free(d->sens_out); free(d->sens_state);
   for (size_t i = 0; i < d->nexpl; i++) free(d->expl[i]);
@@ -362,6 +361,7 @@ int dom_build_joint(h_domain *d) {
     s *= d->disc[i]->nstates;
   }
   d->jsize = s;
+  d->approx_constant = 0; d->compressed = 0;  /* a fresh joint is exact and uncompressed */
   d->joint = h_alloc(sizeof(double) * s);
   d->post = h_alloc(sizeof(double) * s);
   for (size_t c = 0; c < s; c++) {
@@ -407,7 +407,7 @@ static int dom_run_with(h_domain *d, int eq, int mode, int use_findings) {
     h_node *n = d->nodes[i];
     for (int s = 0; s < n->nstates; s++) n->prop_finding[s] = use_findings ? n->finding[s] : 1;
   }
-  d->propagated = 1; d->evidence_changed = 0; d->tables_changed = 0;
+  d->propagated = 1; d->tables_changed = 0;
   dom_compute_utilities(d);
   return 0;
 }
@@ -416,7 +416,6 @@ int dom_run(h_domain *d, int equilibrium, int mode) { return dom_run_with(d, equ
 void dom_invalidate(h_domain *d) {
   if (d->compiled) dom_build_joint(d);
   d->tables_changed = 1;
-  d->evidence_changed = 1;
 }
 
 /* Reachability (active trails) from src given hard evidence; soft evidence only opens colliders. */
@@ -640,7 +639,7 @@ int h_domain_compile(h_domain *d) {
   if (dom_cyclic(d)) return h_fail(H_ERR_CYCLIC);
   if (!d->triangulated && dom_triangulate(d, d->tm)) return h_errcode;
   if (dom_build_joint(d)) return h_errcode;
-  d->compiled = 1; d->jt_alive = 1;
+  d->compiled = 1;
   if (dom_run_with(d, H_EQ_SUM, H_MODE_NORMAL, 0)) { int e = h_errcode; dom_uncompile(d); return h_fail(e); }
   return 0;
 }
@@ -677,26 +676,22 @@ void **h_domain_get_elimination_order(h_domain *d) {
 }
 
 /* ---------- entry points: findings and propagation ---------- */
-static void evidence_touched(h_node *n) { n->dom->evidence_changed = 1; }
 int h_node_enter_finding(h_node *n, size_t s, double f) {
   H_BEGIN;
   if (!state_ok(n, s) || !(f >= 0) || isinf(f)) return h_fail(H_ERR_USAGE);
   n->finding[s] = f;
-  evidence_touched(n);
   return 0;
 }
 int h_node_select_state(h_node *n, size_t s) {
   H_BEGIN;
   if (!state_ok(n, s)) return h_fail(H_ERR_USAGE);
   for (int i = 0; i < n->nstates; i++) n->finding[i] = i == (int)s;
-  evidence_touched(n);
   return 0;
 }
 int h_node_retract_findings(h_node *n) {
   H_BEGIN;
   if (!n) return h_fail(H_ERR_USAGE);
   for (int i = 0; i < n->nstates; i++) n->finding[i] = 1;
-  evidence_touched(n);
   return 0;
 }
 int h_domain_retract_findings(h_domain *d) {
@@ -704,7 +699,6 @@ int h_domain_retract_findings(h_domain *d) {
   if (!d) return h_fail(H_ERR_USAGE);
   for (int i = 0; i < d->nnodes; i++)
     for (int s = 0; s < d->nodes[i]->nstates; s++) d->nodes[i]->finding[s] = 1;
-  d->evidence_changed = 1;
   return 0;
 }
 double h_node_get_entered_finding(h_node *n, size_t s) {
@@ -744,11 +738,11 @@ static int findings_differ(h_domain *d) {
       if (d->nodes[i]->finding[s] != d->nodes[i]->prop_finding[s]) return 1;
   return 0;
 }
-static int prop_kind(h_domain *d, int likelihood) {
+static int likelihood_propagated(h_domain *d) {
   for (int i = 0; i < d->nnodes; i++)
     for (int s = 0; s < d->nodes[i]->nstates; s++) {
       double f = d->nodes[i]->prop_finding[s];
-      if (likelihood ? (f != 0 && f != 1) : f != 1) return 1;
+      if (f != 0 && f != 1) return 1;
     }
   return 0;
 }
@@ -762,7 +756,7 @@ int h_domain_evidence_is_propagated(h_domain *d) {
 }
 int h_domain_likelihood_is_propagated(h_domain *d) {
   H_BEGIN;
-  return dom_need_compiled(d) ? -1 : prop_kind(d, 1);
+  return dom_need_compiled(d) ? -1 : likelihood_propagated(d);
 }
 int h_domain_evidence_mode_is(h_domain *d, int mode) {
   H_BEGIN;
@@ -783,9 +777,7 @@ int h_domain_cg_evidence_is_propagated(h_domain *d) {
 int h_domain_initialize(h_domain *d) {
   H_BEGIN;
   if (dom_need_compiled(d)) return h_errcode;
-  int r = dom_run_with(d, H_EQ_SUM, d->mode, 0);
-  d->evidence_changed = findings_differ(d);
-  return r;
+  return dom_run_with(d, H_EQ_SUM, d->mode, 0);
 }
 int h_domain_reset_inference_engine(h_domain *d) {
   H_BEGIN;
@@ -795,8 +787,5 @@ int h_domain_reset_inference_engine(h_domain *d) {
 }
 int h_domain_save_to_memory(h_domain *d) {
   H_BEGIN;
-  if (dom_need_compiled(d)) return h_errcode;
-  free(d->saved);
-  d->saved = net_write(d);
-  return 0;
+  return dom_need_compiled(d);  /* the compiled joint already stays in memory */
 }

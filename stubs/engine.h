@@ -93,10 +93,10 @@ struct h_domain {
   size_t jsize; double *joint;  /* product of the discrete tables over disc */
   double *post;                 /* joint times findings, as at the last propagation */
   double pe;                    /* P(e) of the last propagation */
-  int equilibrium, mode, propagated, evidence_changed, tables_changed;
+  int equilibrium, mode, propagated, tables_changed;
   double approx_constant;
   size_t max_sep_size, max_sep_count, concurrency, grain, em_concurrency;
-  h_bp jt_bp; int jt_alive;     /* the one junction tree */
+  h_bp jt_bp;                   /* the one junction tree */
   /* cases and learning */
   size_t ncases; double *case_count;
   double ll_tolerance; size_t max_em; double loglik, aic, bic;
@@ -110,10 +110,8 @@ struct h_domain {
   /* explanations */
   size_t nexpl; h_node ***expl; double *expl_score; int expl_valid;
   /* classes and time-sliced domains */
-  h_domain *from_class; size_t nslices; long window_offset; size_t npredicted;
+  h_domain *from_class; size_t nslices; long window_offset;
   h_node **ijt; int nijt; int bk;
-  /* memory of a saved KB */
-  char *saved;
   size_t *jstride;              /* joint stride of disc[i] (core.c) */
 };
 
@@ -191,8 +189,8 @@ typedef struct h_ds { h_bp bp; size_t nrows, ncols; char **names; char ***rows; 
 
 /* ---- tables, compile options, knowledge bases (tables.c) ---- */
 enum { H_ERR_BAD_KB_TYPE = 15 };
-/* The one junction tree handle is &d->jt_bp (handed out by h_domain_get_first_junction_tree, which
- * sets d->jt_alive); whoever uncompiles or frees d calls bp_release(&d->jt_bp). */
+/* The one junction tree handle is &d->jt_bp (handed out by h_domain_get_first_junction_tree);
+ * whoever uncompiles or frees d calls bp_release(&d->jt_bp). */
 #define JT_DOMAIN(jt) ((h_domain *)((char *)(jt) - offsetof(h_domain, jt_bp)))
 /* KB file: header line (kind 'D' domain or 'C' class collection, FNV-1a hash of the password or of ""
  * when none, compiled flag) then the NET text. kb_read returns the heap NET text, or NULL with the

@@ -890,49 +890,64 @@ int h_domain_learn_hnb_structure(h_domain *d, h_node *target) {
   return 0;
 }
 
+/* One pass over the cases with their target set: each is classified by P(t) prod P(x|t) over its set
+ * attributes a[] (ties go to the true class). When rate > 0, for a misclassified case each set
+ * attribute's row for the true class moves towards its observed state by the rate, and its row for
+ * the predicted class loses that share of the observed state. Returns the misclassified count. */
+static size_t nb_pass(h_domain *d, h_node *t, int na, h_node **a, double *sc, double rate) {
+  size_t wrong = 0;
+  for (size_t c = 0; c < d->ncases; c++) {
+    int y = t->case_state[c], b = y;
+    if (y < 0 || !(d->case_count[c] > 0)) continue;
+    for (int s = 0; s < t->nstates; s++) {
+      sc[s] = t->table->data[s];
+      for (int i = 0; i < na; i++)
+        if (a[i]->case_state[c] >= 0) sc[s] *= a[i]->table->data[s * a[i]->nstates + a[i]->case_state[c]];
+    }
+    for (int s = 0; s < t->nstates; s++) if (sc[s] > sc[b]) b = s;
+    if (b == y) continue;
+    wrong++;
+    for (int i = 0; rate > 0 && i < na; i++) {
+      int x = a[i]->case_state[c], ns = a[i]->nstates;
+      if (x < 0) continue;
+      double *ry = a[i]->table->data + y * ns, *rb = a[i]->table->data + b * ns, s = 0;
+      for (int j = 0; j < ns; j++) ry[j] = (1 - rate) * ry[j] + rate * (j == x);
+      rb[x] *= 1 - rate;
+      for (int j = 0; j < ns; j++) s += rb[j];
+      for (int j = 0; s > 0 && j < ns; j++) rb[j] /= s;
+    }
+  }
+  return wrong;
+}
 /* The attributes are the discrete chance nodes whose one parent is the target (which has none).
- * Each pass classifies every case with its target set by P(t) prod P(x|t) over its set attributes
- * (ties go to the true class); for a misclassified case each set attribute's row for the true class
- * moves towards its observed state by the learning rate, and its row for the predicted class loses
- * that share of the observed state. Stops after a pass without errors, or with no fewer errors than
- * the pass before, or at the limit. */
+ * Each iteration makes an updating pass (nb_pass) and keeps its tables only when they misclassify
+ * fewer cases than before it; else they are restored and it stops. Stops also without errors or at
+ * the limit. */
 int h_domain_fine_tune_nb_tables(h_domain *d, h_node *t) {
   H_BEGIN;
   if (!d || !is_dchance(t) || t->dom != d || t->npar) return h_fail(H_ERR_USAGE);
   h_node **a = h_alloc(sizeof(h_node *) * (d->nnodes + 1));
-  int na = 0, nt = t->nstates;
+  int na = 0;
+  size_t tot = 0;
   for (int i = 0; i < d->nnodes; i++)
-    if (is_dchance(d->nodes[i]) && d->nodes[i]->npar == 1 && d->nodes[i]->parents[0] == t) a[na++] = d->nodes[i];
-  double rate = d->nb_rate > 0 ? d->nb_rate : NB_RATE, *sc = h_alloc(sizeof(double) * nt);
-  size_t lim = d->nb_limit ? d->nb_limit : NB_LIMIT, prev = (size_t)-1;
-  for (size_t it = 0; it < lim; it++) {
-    size_t wrong = 0;
-    for (size_t c = 0; c < d->ncases; c++) {
-      int y = t->case_state[c], b;
-      if (y < 0 || !(d->case_count[c] > 0)) continue;
-      for (int s = 0; s < nt; s++) {
-        sc[s] = t->table->data[s];
-        for (int i = 0; i < na; i++)
-          if (a[i]->case_state[c] >= 0) sc[s] *= a[i]->table->data[s * a[i]->nstates + a[i]->case_state[c]];
-      }
-      b = y;
-      for (int s = 0; s < nt; s++) if (sc[s] > sc[b]) b = s;
-      if (b == y) continue;
-      wrong++;
-      for (int i = 0; i < na; i++) {
-        int x = a[i]->case_state[c], ns = a[i]->nstates;
-        if (x < 0) continue;
-        double *ry = a[i]->table->data + y * ns, *rb = a[i]->table->data + b * ns, s = 0;
-        for (int j = 0; j < ns; j++) ry[j] = (1 - rate) * ry[j] + rate * (j == x);
-        rb[x] *= 1 - rate;
-        for (int j = 0; j < ns; j++) s += rb[j];
-        for (int j = 0; s > 0 && j < ns; j++) rb[j] /= s;
-      }
+    if (is_dchance(d->nodes[i]) && d->nodes[i]->npar == 1 && d->nodes[i]->parents[0] == t) {
+      a[na++] = d->nodes[i];
+      tot += d->nodes[i]->table->size;
     }
-    if (!wrong || wrong >= prev) break;
-    prev = wrong;
+  double rate = d->nb_rate > 0 ? d->nb_rate : NB_RATE, *sc = h_alloc(sizeof(double) * t->nstates);
+  double *keep = h_alloc(sizeof(double) * (tot + 1));
+  size_t lim = d->nb_limit ? d->nb_limit : NB_LIMIT, best = nb_pass(d, t, na, a, sc, 0);
+  for (size_t it = 0; best && it < lim; it++) {
+    for (int i = 0, o = 0; i < na; o += a[i++]->table->size)
+      memcpy(keep + o, a[i]->table->data, sizeof(double) * a[i]->table->size);
+    nb_pass(d, t, na, a, sc, rate);
+    size_t wrong = nb_pass(d, t, na, a, sc, 0);
+    if (wrong < best) { best = wrong; continue; }
+    for (int i = 0, o = 0; i < na; o += a[i++]->table->size)
+      memcpy(a[i]->table->data, keep + o, sizeof(double) * a[i]->table->size);
+    break;
   }
-  free(a); free(sc);
+  free(a); free(sc); free(keep);
   dom_invalidate(d);
   return 0;
 }

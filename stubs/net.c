@@ -109,7 +109,7 @@ typedef struct { int n; double *v; char **s; } LIST;
 static void push_num(LIST *l, double v) { l->v = realloc(l->v, sizeof(double) * (l->n + 1)); l->v[l->n++] = v; }
 static void push_str(LIST *l, char *s) { l->s = realloc(l->s, sizeof(char *) * (l->n + 1)); l->s[l->n++] = s; }
 
-/* ( ... ) of numbers, strings (or names when names is set); nested parentheses only group;
+/* ( ... ) of numbers, or of strings (strings == 2: names too); nested parentheses only group;
  * `normal (m, v)` gives two numbers. */
 static LIST list(P *p, int strings) {
   LIST l = {0, NULL, NULL};

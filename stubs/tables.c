@@ -241,15 +241,17 @@ static double normal_cdf(double x, double m, double v) {
   return 0.5 * erfc(-(x - m) / sqrt(2 * v));
 }
 
-/* One continuous node: its mixture over the rows, each row weighted by its probability. */
+/* One continuous node: its exact posterior mixture, one normal per joint configuration, whatever
+ * discrete nodes the table spans (a table over the node alone holds only the moment-matched normal). */
 double h_table_compute_probability_of_interval(h_table *t, double x, double y) {
   H_BEGIN;
-  if (t->ncont != 1 || x > y) return h_fail_d(H_ERR_USAGE);
-  double p = 0, w = 0;
-  for (size_t r = 0; r < t->size; r++) {
-    double m = t->mean[r], v = t->cov[r];
-    w += t->data[r];
-    p += t->data[r] * (normal_cdf(y, m, v) - (v <= 0 && x == m ? 0 : normal_cdf(x, m, v)));
+  h_domain *d = t->dom;
+  if (t->ncont != 1 || x > y || dom_need_compiled(d)) return h_fail_d(H_ERR_USAGE);
+  double p = 0, w = 0, m, v;
+  for (size_t c = 0; c < d->jsize; c++) {
+    node_cg_moments(t->cont[0], c, &m, &v);
+    w += d->post[c];
+    p += d->post[c] * (normal_cdf(y, m, v) - (v <= 0 && x == m ? 0 : normal_cdf(x, m, v)));
   }
   return w > 0 ? p / w : h_fail_d(H_ERR_USAGE);
 }
@@ -286,7 +288,7 @@ double h_node_get_mutual_information(h_node *n, h_node *o) {
     for (int j = 0; j < b; j++)
       if (p[i * b + j] > 0) mi += p[i * b + j] * log(p[i * b + j] / (pa[i] * pb[j]));
   free(p); free(pa); free(pb);
-  return mi;
+  return mi > 0 ? mi : 0;  /* rounding may leave an independent pair slightly below 0 */
 }
 
 static int has_finding(h_node *x) {
@@ -389,7 +391,6 @@ double h_domain_get_approximation_constant(h_domain *d) {
 void *h_domain_get_first_junction_tree(h_domain *d) {
   H_BEGIN;
   if (dom_need_compiled(d)) return NULL;
-  d->jt_alive = 1;
   return &d->jt_bp;
 }
 

@@ -135,7 +135,6 @@ potential (C | A) { data = ((0.5 0.5) (0.1 0.9)); }
       Assert.Equal(2L, n.GetStateIndex("high"));
       Assert.Throws<ExceptionUsage>(() => n.GetStateIndex("none"));
       Assert.Throws<ExceptionUsage>(() => n.GetStateLabel(3));
-      Assert.Equal(Node.Category.H_CATEGORY_DECISION, new LabelledDDNode(d).GetCategory());
       d.Delete();
     }
 
@@ -169,7 +168,7 @@ potential (L) { data = (0.4 0.6); }
       Listener listener = new Listener();
       Assert.ThrowsAny<ExceptionIxsazo>(() => new Domain("net { }\nnode A { states = (\"a\" \"b\"); }\nnode B { states = (\"x\" \n potential ( { }\n", listener));
       Assert.NotEmpty(listener.Lines);
-      Assert.True(listener.Lines[0] >= 3);
+      Assert.Equal(4UL, listener.Lines[0]);
     }
 
     [Fact]

@@ -129,10 +129,10 @@ potential (Y | A) { data = (normal (0, 1) normal (2, 3)); }
       Assert.Equal(p1 * 10 - mx * my, one.GetCovariance(0, x, y), 12);
       Assert.Throws<ExceptionUsage>(() => one.ComputeProbabilityOfInterval(1, 5));
 
-      // P(1 <= X <= 5): row a0 gives Phi(2) - 1/2, row a1 gives Phi(4) - 1/2.
+      // P(1 <= X <= 5) from the mixture, even on a table over X alone: a0 gives Phi(2) - 1/2, a1 Phi(4) - 1/2.
       double phi2 = 0.9772498680518208, phi4 = 0.9999683287581669;
-      Table ax = d.GetMarginal(List(a, x));
-      Assert.Equal(p0 * (phi2 - 0.5) + p1 * (phi4 - 0.5), ax.ComputeProbabilityOfInterval(1, 5), 9);
+      Table ox = d.GetMarginal(List(x));
+      Assert.Equal(p0 * (phi2 - 0.5) + p1 * (phi4 - 0.5), ox.ComputeProbabilityOfInterval(1, 5), 9);
       d.Delete();
     }
 
@@ -235,6 +235,10 @@ potential (B | A) { data = ((1 0) (0.2 0.8)); }
       Assert.Equal(0.86, d.GetApproximationConstant(), 12);
       Assert.Equal(0.3 / 0.86, a.GetBelief(0), 12);
       Assert.Equal(0.3 / 0.86, b.GetBelief(0), 12);
+      d.Uncompile();
+      d.Compile();  // a fresh joint: exact and uncompressed
+      Assert.Equal(1.0, d.GetApproximationConstant());
+      Assert.False(d.IsCompressed());
       d.Delete();
     }
 
