@@ -19,7 +19,7 @@ potential (B | A) { data = ((0.9 0.1) (0.2 0.8)); }
 potential (C | A) { data = ((0.5 0.5) (0.1 0.9)); }
 ";
 
-    private class Listener : ParseListener
+    internal class Listener : ParseListener
     {
       public List<ulong> Lines = new List<ulong>();
       public void ParseError(ulong line, string msg) { Lines.Add(line); }
@@ -28,6 +28,13 @@ potential (C | A) { data = ((0.5 0.5) (0.1 0.9)); }
     internal static Domain Parse(string net)
     {
       return new Domain(net, new DefaultClassParseListener());
+    }
+
+    internal static NodeList List(params Node[] nodes)
+    {
+      NodeList l = new NodeList();
+      l.AddRange(nodes);
+      return l;
     }
 
     [Fact]

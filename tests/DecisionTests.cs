@@ -36,7 +36,7 @@ potential (B | A) { data = ((P 1-P) (0.2 0.8)); }
 potential (C | A) { data = ((0.5 0.5) (0.1 0.9)); }
 ".Replace("1-P", (1 - p).ToString("R", CultureInfo.InvariantCulture)).Replace("P", p.ToString("R", CultureInfo.InvariantCulture));
 
-    static Domain Parse(string net) => new Domain(net, new DefaultClassParseListener());
+    static Domain Parse(string net) => CoreTests.Parse(net);
 
     [Fact]
     public void ExpectedUtilitiesAndPolicies()

@@ -28,15 +28,9 @@ potential (B) { data = (0.5 0.5); }
 potential (C) { data = (0.5 0.5); }
 ";
 
-    class Listener : ParseListener
-    {
-      public List<ulong> Lines = new List<ulong>();
-      public void ParseError(ulong line, string msg) { Lines.Add(line); }
-    }
-
-    static Domain Parse(string net) { return new Domain(net, new DefaultClassParseListener()); }
+    static Domain Parse(string net) { return CoreTests.Parse(net); }
     static DiscreteChanceNode N(Domain d, string name) { return (DiscreteChanceNode)d.GetNodeByName(name); }
-    static NodeList L(params Node[] nodes) { NodeList l = new NodeList(); l.AddRange(nodes); return l; }
+    static NodeList L(params Node[] nodes) { return CoreTests.List(nodes); }
     static string Tmp(string name) { return Path.Combine(Path.GetTempPath(), "hapi-learn-" + name); }
 
     // A deterministic generator (LCG), so the 200 cases are the same on every run.
@@ -109,7 +103,7 @@ potential (C) { data = (0.5 0.5); }
       d.SaveCase(Tmp("case"));
       Assert.Equal("A: (0.5 1)\nB: b0\n", File.ReadAllText(Tmp("case")));
       d.RetractFindings();
-      d.ParseCase(Tmp("case"), new Listener());
+      d.ParseCase(Tmp("case"), new CoreTests.Listener());
       Assert.Equal(0.5, a.GetEnteredFinding(0));
       Assert.Equal(0.0, b.GetEnteredFinding(1));
 
@@ -121,7 +115,7 @@ potential (C) { data = (0.5 0.5); }
       d.SaveCases(Tmp("cases2"), L(b), new ulong[] { 2, 0 }, false, " ", "?");
       Assert.Equal("B\nb1\n?\n", File.ReadAllText(Tmp("cases2")));
       d.SetNumberOfCases(0);
-      d.ParseCases(Tmp("cases"), new Listener());
+      d.ParseCases(Tmp("cases"), new CoreTests.Listener());
       Assert.Equal(3UL, d.GetNumberOfCases());
       Assert.Equal(2.5, d.GetCaseCount(1));
       Assert.Equal(new[] { true, true, false }, new ulong[] { 0, 1, 2 }.Select(c => a.CaseIsSet(c)));
@@ -129,7 +123,7 @@ potential (C) { data = (0.5 0.5); }
       Assert.Equal(1UL, b.GetCaseState(2));
 
       File.WriteAllText(Tmp("bad"), "A,B\na0,b0\na1,b0,b1\n");
-      Listener l = new Listener();
+      CoreTests.Listener l = new CoreTests.Listener();
       Assert.ThrowsAny<ExceptionIxsazo>(() => d.ParseCases(Tmp("bad"), l));
       Assert.Equal(new ulong[] { 3 }, l.Lines);
       Assert.Equal(3UL, d.GetNumberOfCases());
@@ -158,7 +152,7 @@ potential (C) { data = (0.5 0.5); }
       Assert.Equal("W;X\ny2;x2\ny0;x0\n", ds.ToCSVString(';'));
       ds.SetDataItem(1, 1, null);
       ds.SaveAsCSV(Tmp("ds.csv"), ',');
-      DataSet back = new DataSet(Tmp("ds.csv"), ',', new Listener());
+      DataSet back = new DataSet(Tmp("ds.csv"), ',', new CoreTests.Listener());
       Assert.Equal("W,X\ny2,x2\ny0,\n", back.ToCSVString(','));
       Assert.Null(back.GetDataItem(1, 1));
       ds.Delete();
@@ -169,7 +163,7 @@ potential (C) { data = (0.5 0.5); }
     [Fact]
     public void IemSplitsAColumnThatSeparatesTheClasses()
     {
-      DataSet ds = new DataSet("v,class\n1,a\n12,b\n2,a\n3,a\n14,b\n4,a\n11,b\n13,b\n", ',', new Listener());
+      DataSet ds = new DataSet("v,class\n1,a\n12,b\n2,a\n3,a\n14,b\n4,a\n11,b\n13,b\n", ',', new CoreTests.Listener());
       // one cut halfway between 4 and 11, outer bounds the least and greatest value
       Assert.Equal(new[] { 1.0, 7.5, 14.0 }, ds.ComputeIEMIntervals(0, 1));
       ds.Delete();
@@ -221,7 +215,7 @@ potential (C) { data = (0.5 0.5); }
     {
       int[][] cs = TwoCases();
       string csv = "A,B\n" + string.Concat(cs.Select(c => "a" + c[0] + "," + (c[1] < 0 ? "" : "b" + c[1]) + "\n"));
-      DataSet ds = new DataSet(csv, ',', new Listener());
+      DataSet ds = new DataSet(csv, ',', new CoreTests.Listener());
       Domain d = Parse(TwoNet);
       DiscreteChanceNode a = N(d, "A"), b = N(d, "B");
       d.AddCases(ds);
@@ -343,12 +337,12 @@ potential (C) { data = (0.5 0.5); }
       Assert.Throws<ExceptionUsage>(() => d.LearnTables());
       d.Delete();
 
-      DataSet ds = new DataSet("A,B\na0,b0\n", ',', new Listener());
+      DataSet ds = new DataSet("A,B\na0,b0\n", ',', new CoreTests.Listener());
       Assert.Equal("b0", ds.GetDataItem(0, 1));
       Assert.Throws<ExceptionUsage>(() => ds.GetDataItem(1, 0));
       ds.Delete();
 
-      Listener l = new Listener();
+      CoreTests.Listener l = new CoreTests.Listener();
       Assert.ThrowsAny<ExceptionIxsazo>(() => new DataSet("A,B\na0,b0\na1,b1,c1\n", ',', l));
       Assert.Equal(new ulong[] { 3 }, l.Lines);
     }

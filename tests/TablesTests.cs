@@ -26,12 +26,7 @@ potential (Y | A) { data = (normal (0, 1) normal (2, 3)); }
 
     private static Domain Parse(string net) { return CoreTests.Parse(net); }
 
-    private static NodeList List(params Node[] nodes)
-    {
-      NodeList l = new NodeList();
-      l.AddRange(nodes);
-      return l;
-    }
+    private static NodeList List(params Node[] nodes) { return CoreTests.List(nodes); }
 
     // The one-letter names of the nodes in l, in list order (wrappers are unique per native node).
     private static string Names(Domain d, NodeList l, string all = "ABCD")
