@@ -16,6 +16,7 @@
 int h_domain_retract_findings(h_domain *d);   /* core.c entry points */
 int h_node_select_state(h_node *n, size_t s);
 int h_node_enter_finding(h_node *n, size_t s, double f);
+int h_domain_evidence_to_propagate(h_domain *d);
 
 #define NB_RATE 0.05   /* NB fine-tuning defaults while unset (0) */
 #define NB_LIMIT 100
@@ -235,7 +236,7 @@ int h_domain_save_cases(h_domain *d, const char *file, void **nodes, long *cases
   return fclose(f) ? h_fail(H_ERR_IO) : 0;
 }
 
-static int tok_char(int c) { return isalnum(c) || c == '_' || c == '#'; }
+static int tok_char(int c) { return isalnum(c) || c == '_' || c == '#' || c == '.'; }
 
 /* Appends the cases of a file as save_cases writes it. The separator is what follows the first
  * header name; a field that is empty, or equal to the first field found that is no state label
@@ -602,7 +603,7 @@ static void em_mstep(int nl, h_node **ln, double **cnt, double **prior) {
 
 /* EM over all discrete chance nodes of a compiled domain, from the current tables. An experience
  * table gives prior counts (its count times the current conditional distribution) and gets the
- * expected counts added. Stops when the log-likelihood improves by less than the tolerance (an
+ * expected counts added. Stops when the log-likelihood improves by no more than the tolerance (an
  * absolute difference) or at the iteration limit (0: none). Sign convention: larger is better,
  * AIC = LL - p and BIC = LL - p/2 ln N (p free parameters, N the total case count). */
 int h_domain_learn_tables(h_domain *d) {
@@ -629,7 +630,7 @@ int h_domain_learn_tables(h_domain *d) {
     dom_build_joint(d);
     prev = ll;
     ll = em_estep(d, nl, ln, cnt, w);
-    if (!(ll - prev >= d->ll_tolerance) || (d->max_em && it >= d->max_em)) break;
+    if (!(ll - prev > d->ll_tolerance) || (d->max_em && it >= d->max_em)) break;
   }
   for (int k = 0; k < nl; k++) {
     h_table *e = ln[k]->experience;
@@ -698,11 +699,13 @@ h_table *h_node_get_fading_table(h_node *n) {
 
 /* For each node with an experience table: old counts (count times fading factor, times the current
  * distribution) plus the posterior family counts of the last sum propagation (propagated anew when
- * there is none or the tables changed since); the table becomes the normalized counts. */
+ * there is none or the tables or the evidence changed since); the table becomes the normalized
+ * counts. */
 int h_domain_adapt(h_domain *d) {
   H_BEGIN;
   if (dom_need_compiled(d)) return h_errcode;
-  if ((d->equilibrium != H_EQ_SUM || d->tables_changed) && dom_run(d, H_EQ_SUM, H_MODE_NORMAL)) return h_errcode;
+  if ((d->equilibrium != H_EQ_SUM || d->tables_changed || h_domain_evidence_to_propagate(d)) &&
+      dom_run(d, H_EQ_SUM, H_MODE_NORMAL)) return h_errcode;
   double pe = 0;
   for (size_t g = 0; g < d->jsize; g++) pe += d->post[g];
   if (!(pe > 0)) return h_fail(H_ERR_INVALID_EVIDENCE);
@@ -812,29 +815,50 @@ static void set_family(h_node *n, int k, h_node **p) {
 
 /* PC-style over the discrete chance nodes: an edge stays unless a G-squared test finds its ends
  * independent, marginally or given one node adjacent to either end; edges point from the earlier
- * to the later node. The parents of every discrete chance node are replaced and tables set from
- * counts. The domain may be compiled or not; it is left uncompiled (its structure changed). */
+ * to the later node of the node order, changed only to put the common neighbour of two non-adjacent
+ * nodes, when it is not in the set that separated them, after both (a v-structure) where that makes
+ * no cycle. The parents of every discrete chance node are replaced and tables set from counts.
+ * The domain may be compiled or not; it is left uncompiled (its structure changed). */
 int h_domain_learn_structure(h_domain *d) {
   H_BEGIN;
   if (!d) return h_fail(H_ERR_USAGE);
   h_node **v;
   int m = chance_nodes(d, NULL, &v);
-  char *adj = h_alloc((size_t)m * m + 1);
+  char *adj = h_alloc((size_t)m * m + 1), *into = h_alloc((size_t)m * m + 1);
+  int *sep = h_alloc(sizeof(int) * ((size_t)m * m + 1)), *rank = h_alloc(sizeof(int) * (m + 1));
   for (int i = 0; i < m; i++)
     for (int j = i + 1; j < m; j++) adj[i * m + j] = adj[j * m + i] = !indep(d, v[i], v[j], NULL);
   for (int i = 0; i < m; i++)
     for (int j = i + 1; j < m; j++)
       for (int z = 0; z < m && adj[i * m + j]; z++)
-        if (z != i && z != j && (adj[i * m + z] || adj[j * m + z]) && indep(d, v[i], v[j], v[z]))
+        if (z != i && z != j && (adj[i * m + z] || adj[j * m + z]) && indep(d, v[i], v[j], v[z])) {
           adj[i * m + j] = adj[j * m + i] = 0;
+          sep[i * m + j] = z + 1;   /* 0: separated marginally */
+        }
+  for (int i = 0; i < m; i++)
+    for (int j = i + 1; j < m; j++)
+      for (int z = 0; z < m && !adj[i * m + j]; z++)
+        if (z != i && z != j && adj[i * m + z] && adj[j * m + z] && sep[i * m + j] != z + 1)
+          into[i * m + z] = into[j * m + z] = 1;   /* v-structure i -> z <- j */
+  /* rank (1-based): the first node in order with no unranked node pointing into it, else the first */
+  for (int r = 1; r <= m; r++) {
+    int b = -1, ok = 0;
+    for (int j = 0; j < m && !ok; j++) {
+      if (rank[j]) continue;
+      ok = 1;
+      for (int i = 0; i < m; i++) if (!rank[i] && into[i * m + j]) ok = 0;
+      if (b < 0 || ok) b = j;
+    }
+    rank[b] = r;
+  }
   dom_uncompile(d);
   h_node **p = h_alloc(sizeof(h_node *) * (m + 1));
   for (int j = 0; j < m; j++) {
     int k = 0;
-    for (int i = 0; i < j; i++) if (adj[i * m + j]) p[k++] = v[i];
+    for (int i = 0; i < m; i++) if (adj[i * m + j] && rank[i] < rank[j]) p[k++] = v[i];
     set_family(v[j], k, p);
   }
-  free(v); free(adj); free(p);
+  free(v); free(adj); free(p); free(into); free(sep); free(rank);
   return 0;
 }
 

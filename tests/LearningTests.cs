@@ -328,6 +328,77 @@ potential (C) { data = (0.5 0.5); }
     }
 
     [Fact]
+    public void EmWithToleranceZeroStopsOnCompleteData()
+    {
+      Domain d = Parse(TwoNet);
+      DiscreteChanceNode a = N(d, "A"), b = N(d, "B");
+      for (int i = 0; i < 20; i++) { // A = a0 in 5 cases (2 with b1), a1 in 15 (3 with b1)
+        ulong k = d.NewCase();
+        a.SetCaseState(k, i < 5 ? 0UL : 1UL); b.SetCaseState(k, i % 4 == 0 ? 1UL : 0UL);
+      }
+      d.SetLogLikelihoodTolerance(0);
+      d.Compile();
+      d.LearnTables();
+      d.Propagate();
+      Assert.Equal(0.25, a.GetBelief(0), 12);
+      Assert.Equal(new[] { 0.6, 0.4, 0.8, 0.2 }, Cond(d, a, b).Select(x => Math.Round(x, 12)));
+      d.Delete();
+    }
+
+    [Fact]
+    public void CasesOfDottedNamesParseBack()
+    {
+      var cc = new ClassCollection();
+      cc.ParseClasses("class K { node X { states = (\"x0\" \"x1\"); } }", new DefaultClassParseListener());
+      Domain d = new Domain(cc.GetClassByName("K"), 2);
+      DiscreteChanceNode x1 = N(d, "T1.X"), x2 = N(d, "T2.X");
+      d.SetNumberOfCases(2);
+      x1.SetCaseState(0, 1); x1.SetCaseState(1, 0); x2.SetCaseState(1, 1);
+      d.SaveCases(Tmp("dots"), L(x1, x2), null, false, ",", "*");  // header T1.X,T2.X
+      d.SetNumberOfCases(0);
+      d.ParseCases(Tmp("dots"), new CoreTests.Listener());
+      Assert.Equal(2UL, d.GetNumberOfCases());
+      Assert.Equal(new ulong[] { 1, 0, 1 }, new[] { x1.GetCaseState(0), x1.GetCaseState(1), x2.GetCaseState(1) });
+      Assert.False(x2.CaseIsSet(0));
+      d.Delete();
+    }
+
+    [Fact]
+    public void StructureLearningOrientsACollider()
+    {
+      Domain d = Parse(ThreeNet);
+      DiscreteChanceNode a = N(d, "A"), b = N(d, "B"), c = N(d, "C");
+      int[] b1 = { 2, 10, 10, 18 };  // cases with b1 of the 20 in each (A, C) cell
+      for (int i = 0; i < 80; i++) {
+        ulong k = d.NewCase();
+        a.SetCaseState(k, (ulong)(i / 40)); c.SetCaseState(k, (ulong)(i / 20 % 2)); b.SetCaseState(k, i % 20 < b1[i / 20] ? 1UL : 0UL);
+      }
+      d.LearnStructure();
+      d.Compile();
+      Assert.Contains(c, d.GetDSeparatedNodes(L(a), L()));
+      Assert.Contains(c, d.GetDConnectedNodes(L(a), L(b)));
+      d.Delete();
+    }
+
+    [Fact]
+    public void AdaptUsesEvidenceEnteredSinceThePropagation()
+    {
+      Domain d = Parse(TwoNet.Replace("0.3 0.7", "0.4 0.6").Replace("(0.9 0.1) (0.2 0.8)", "(0.8 0.2) (0.3 0.7)"));
+      DiscreteChanceNode a = N(d, "A");
+      a.GetExperienceTable().SetData(new[] { 4.0 });
+      d.Compile();
+      d.Propagate();
+      N(d, "B").SelectState(1);
+      d.Adapt();
+      // P(a0 | b1) = 0.08 / 0.5 = 0.16: P(a0) = (4 * 0.4 + 0.16) / 5
+      Assert.Equal(5.0, a.GetExperienceTable().GetData()[0], 12);
+      d.RetractFindings();
+      d.Propagate();
+      Assert.Equal(0.352, a.GetBelief(0), 12);
+      d.Delete();
+    }
+
+    [Fact]
     public void ErrorPaths()
     {
       Domain d = Parse(TwoNet);
