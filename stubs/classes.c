@@ -13,10 +13,11 @@
  * slice n_slices + 1 + t; they can be read on any slice's copy of a node.
  *
  * Plain: the window keeps the interface as a product of marginals (each slice-1 clone takes the
- * marginal of its master in the slice it replaces), as in a BK approximation, also without BK;
- * predictions push those marginals through slice 1's tables. Class learning is EM with tables tied
- * over the copies of a class node (experience and fading tables are not used); fractional update
- * skips class nodes without an experience table. IJT nodes are only stored. */
+ * marginal of its master in the slice it replaces, given the findings of the slices moved out), as in
+ * a BK approximation, also without BK; predictions push those marginals through slice 1's tables.
+ * Class learning is EM with tables tied over the copies of a class node (experience and fading tables
+ * are not used); fractional update skips class nodes without an experience table and fades the
+ * counts as Domain.Adapt does. IJT nodes are only stored. */
 #include "engine.h"
 #include <stdlib.h>
 #include <string.h>
@@ -59,12 +60,28 @@ h_domain *h_cc_get_class_by_name(h_cc *cc, const char *name)
   return NULL;
 }
 
+/* The classes domains were made from, by slot (h_domain.slot; slot 0 unused). A slot is emptied when
+ * its class, or a class it holds instances of, is deleted: the domains made from it have no class. */
+static h_domain **made; static size_t nmade;
+
+static int need_class(h_domain *d) { return d && d->slot && made[d->slot] ? 0 : h_fail(H_ERR_USAGE); }
+
+static void forget(h_cc *cc, h_domain *c)
+{
+  if (c->slot) made[c->slot] = NULL;
+  c->slot = 0;
+  for (int i = 0; cc && i < cc->nclasses; i++)
+    for (int j = 0; j < cc->classes[i]->nnodes; j++)
+      if (cc->classes[i]->nodes[j]->instance_of == c) { forget(cc, cc->classes[i]); break; }
+}
+
 /* Removes the class from its collection with the instances other classes hold of it. */
 int h_class_delete(h_domain *c)
 {
   H_BEGIN;
   if (!c || !c->is_class) return h_fail(H_ERR_USAGE);
   h_cc *cc = c->cc;
+  forget(cc, c);
   for (int i = 0; cc && i < cc->nclasses; i++) {
     if (cc->classes[i] == c) {
       memmove(cc->classes + i, cc->classes + i + 1, (cc->nclasses - i - 1) * sizeof *cc->classes);
@@ -160,7 +177,8 @@ static h_domain *flat(h_domain *c)
 {
   h_domain *d = dom_new(0);
   if (unfold(d, c, "", NULL)) { dom_free(d); return NULL; }
-  d->from_class = c;
+  if (!c->slot) { made = realloc(made, (++nmade + 1) * sizeof *made); made[c->slot = nmade] = c; }
+  d->from_class = c; d->slot = c->slot;
   return d;
 }
 
@@ -200,7 +218,7 @@ h_domain *h_class_create_dbn_domain(h_domain *c, size_t n)
   }
   free(prev); free(cur);
   dom_free(f);
-  d->from_class = c; d->nslices = n; d->window_offset = 0;
+  d->from_class = c; d->slot = c->slot; d->nslices = n; d->window_offset = 0;
   return d;
 }
 
@@ -341,9 +359,24 @@ int h_domain_move_dbn_window(h_domain *d, size_t delta)
   H_BEGIN;
   if (need_dbn(d) || dom_need_compiled(d) || run(d)) return h_errcode;
   if (!delta) return 0;
+  /* the clones' new priors come from the findings of the slices moved out only */
+  double **keep = h_alloc((d->nnodes + 1) * sizeof *keep);
+  for (int i = 0; i < d->nnodes; i++) {
+    h_node *x = d->nodes[i];
+    if (x->slice <= (int)delta || !x->finding) continue;
+    keep[i] = h_alloc(x->nstates * sizeof **keep);
+    memcpy(keep[i], x->finding, x->nstates * sizeof **keep);
+    no_finding(x);
+  }
+  run(d);  /* cannot fail: a part of the findings the run above took */
   slice1 s;
   s1_open(d, &s);
   s1_interface(d, &s, delta);
+  for (int i = 0; i < d->nnodes; i++) {
+    if (keep[i]) memcpy(d->nodes[i]->finding, keep[i], d->nodes[i]->nstates * sizeof **keep);
+    free(keep[i]);
+  }
+  free(keep);
   for (int i = 0; i < s.n; i++) {
     h_table *t = s.s[i]->table;
     if (!s.pri[i]) continue;
@@ -367,7 +400,7 @@ int h_domain_move_dbn_window(h_domain *d, size_t delta)
 int h_domain_initialize_dbn_window(h_domain *d)
 {
   H_BEGIN;
-  if (need_dbn(d)) return h_errcode;
+  if (need_dbn(d) || need_class(d)) return h_errcode;
   for (int i = 0; i < d->nnodes; i++) {
     h_node *x = d->nodes[i];
     no_finding(x);
@@ -475,9 +508,10 @@ static void upd_fractional(h_node *cn, const double *cnt, double arg)
   int ns = cn->nstates;
   if (!cn->experience) return;
   for (size_t r = 0; r < cn->table->size; r += ns) {
-    double *e = cn->experience->data + r / ns, *t = cn->table->data + r, z = *e;
+    double *e = cn->experience->data + r / ns, *t = cn->table->data + r;
+    double old = *e * (cn->fading ? cn->fading->data[r / ns] : 1), z = old;  /* faded, as Domain.Adapt */
     for (int k = 0; k < ns; k++) z += cnt[r + k];
-    if (z > 0) for (int k = 0; k < ns; k++) t[k] = (*e * t[k] + cnt[r + k]) / z;
+    if (z > 0) for (int k = 0; k < ns; k++) t[k] = (old * t[k] + cnt[r + k]) / z;
     *e = z;
   }
 }
@@ -496,7 +530,7 @@ static void upd_online(h_node *cn, const double *cnt, double alpha)
 
 static int adapt(h_domain *d, update_fn fn, double arg)
 {
-  if (!d || !d->from_class) return h_fail(H_ERR_USAGE);
+  if (need_class(d)) return h_errcode;
   if (dom_need_compiled(d) || run(d)) return h_errcode;  /* the posterior of the current evidence */
   double **a = acc_new(d);
   acc_add(d, a, 1);
@@ -522,7 +556,7 @@ int h_domain_adapt_class_tables_using_online_em(h_domain *d, double alpha)
 int h_domain_learn_class_tables(h_domain *d)
 {
   H_BEGIN;
-  if (!d || !d->from_class || !d->ncases) return h_fail(H_ERR_USAGE);
+  if (need_class(d) || !d->ncases) return h_fail(H_ERR_USAGE);
   if (dom_need_compiled(d)) return h_errcode;
   int n = d->nnodes, i, k;
   double **save = h_alloc((n + 1) * sizeof *save), **a = acc_new(d), ll = 0, old = 0;

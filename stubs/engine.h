@@ -113,6 +113,7 @@ struct h_domain {
   h_domain *from_class; size_t nslices; long window_offset;
   h_node **ijt; int nijt; int bk;
   size_t *jstride;              /* joint stride of disc[i] (core.c) */
+  size_t slot;                  /* class: its slot in classes.c's registry; domain: its class's (0: none) */
 };
 
 struct h_cc {

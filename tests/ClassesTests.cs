@@ -38,6 +38,17 @@ namespace HAPI.Tests
   potential (X | X0) { data = ((0.9 0.1) (0.3 0.7)); }
 }
 ";
+    // The chain of issue 10: M0 the temporal clone of M, O (three states) observed from M.
+    const string HmmNet = @"class Chain
+{
+  node M { states = (""s0"" ""s1""); }
+  node M0 { states = (""s0"" ""s1""); temporal = ""M""; }
+  node O { states = (""o0"" ""o1"" ""o2""); }
+  potential (M0) { data = (0.6 0.4); }
+  potential (M | M0) { data = ((0.8 0.2) (0.35 0.65)); }
+  potential (O | M) { data = ((0.7 0.2 0.1) (0.1 0.3 0.6)); }
+}
+";
     static readonly double[,] T = { { 0.9, 0.1 }, { 0.3, 0.7 } };
 
     static double[] Step(double[] p)
@@ -65,10 +76,10 @@ namespace HAPI.Tests
       return cc;
     }
 
-    static Class ChainClass()
+    static Class ChainClass(string net = ChainNet)
     {
       var cc = new ClassCollection();
-      cc.ParseClasses(ChainNet, new DefaultClassParseListener());
+      cc.ParseClasses(net, new DefaultClassParseListener());
       return cc.GetClassByName("Chain");
     }
 
@@ -194,6 +205,58 @@ namespace HAPI.Tests
       Assert.Equal(0UL, d.GetDBNWindowOffset());
       Assert.Equal(0.6, N(d, "T1.X0").GetBelief(0), 12);
       Assert.Equal(Step(Step(Step(new[] { 0.6, 0.4 })))[0], N(d, "T3.X").GetBelief(0), 12);
+    }
+
+    [Fact]
+    public void MovedWindowCountsEachFindingOnce()
+    {
+      var d = new Domain(ChainClass(HmmNet), 3);
+      d.Compile();
+      N(d, "T1.O").SelectState(0);
+      N(d, "T2.O").SelectState(2);
+      d.Propagate();
+      d.MoveDBNWindow(1);  // the clone's prior is P(M1 | o0); o2 moves along to T1.O
+      Assert.Equal(0.3502, N(d, "T1.M").GetBelief(0), 1e-4);
+      Assert.Equal(0.8431, N(d, "T1.M0").GetBelief(0), 1e-4);
+      Assert.Equal(0.5076, N(d, "T2.M").GetBelief(0), 1e-4);
+      Assert.Equal(0.5784, N(d, "T3.M").GetBelief(0), 1e-4);
+    }
+
+    [Fact]
+    public void FractionalClassUpdateFadesTheExperience()
+    {
+      Class cls = ChainClass(HmmNet);
+      var m = (DiscreteChanceNode)cls.GetNodeByName("M");
+      m.GetFadingTable().SetData(new double[] { 0.5, 0.5 });
+      m.GetExperienceTable().SetData(new double[] { 0, 4 });
+      var d = new Domain(cls, 1);
+      d.Compile();
+      N(d, "T1.M0").SelectState(1);
+      N(d, "T1.O").SelectState(2);
+      d.AdaptClassTablesUsingFractionalUpdate();
+      Assert.Equal(3.0, m.GetExperienceTable().GetData()[1], 1e-4);  // 0.5 * 4 + 1
+      var e = new Domain(cls);
+      e.Compile();
+      N(e, "M0").SelectState(1);
+      e.Propagate();
+      Assert.Equal(0.2608, N(e, "M").GetBelief(0), 1e-4);
+    }
+
+    [Fact]
+    public void DomainOutlivesItsDeletedClass()
+    {
+      Class cls = ChainClass();
+      var d = new Domain(cls, 2);
+      d.Compile();
+      d.SetNumberOfCases(1);
+      cls.Delete();
+      Assert.Throws<ExceptionUsage>(() => d.LearnClassTables());
+      Assert.Throws<ExceptionUsage>(() => d.AdaptClassTablesUsingFractionalUpdate());
+      Assert.Throws<ExceptionUsage>(() => d.AdaptClassTablesUsingOnlineEM(0.5));
+      Assert.Throws<ExceptionUsage>(() => d.InitializeDBNWindow());
+      N(d, "T1.X").SelectState(1);
+      d.Propagate();
+      Assert.Equal(0.3, N(d, "T2.X").GetBelief(0), 12);
     }
 
     [Fact]
