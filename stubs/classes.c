@@ -583,7 +583,7 @@ int h_domain_learn_class_tables(h_domain *d)
     pool(d, a, upd_ml, 0);
     for (i = 0; i < n; i++) if (a[i]) copy_table(d->nodes[i], d->nodes[i]->class_node);
     dom_invalidate(d);
-    if (it > 0 && !(ll - old >= d->ll_tolerance)) break;  /* absolute tolerance, as in learn.c */
+    if (it > 0 && !(ll - old > d->ll_tolerance)) break;  /* absolute tolerance, as in learn.c */
     old = ll;
   }
   for (i = 0; i < n; i++)
