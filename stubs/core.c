@@ -2,8 +2,8 @@
  * Covers: errors, memory, domains and nodes, tables, back pointers, compile (cycle check, greedy
  * triangulation per method), the joint table, propagation by enumeration (sum and max), findings,
  * beliefs, P(e), status queries, d-separation and the random generator.
- * Left plain: the junction tree is one clique over all discrete chance and decision nodes; fast
- * retraction behaves as normal mode; continuous evidence is not handled here. */
+ * Left plain: the junction tree is one clique over all discrete chance, decision and function
+ * nodes; fast retraction behaves as normal mode; continuous evidence is not handled here. */
 #include "engine.h"
 #include <stdlib.h>
 #include <string.h>
@@ -177,7 +177,8 @@ h_node *dom_find(h_domain *d, const char *name) {
 
 int node_is_discrete(h_node *n) { return n->kind == H_KIND_DISCRETE; }
 int node_in_joint(h_node *n) {
-  return node_is_discrete(n) && (n->category == H_CAT_CHANCE || n->category == H_CAT_DECISION);
+  return node_is_discrete(n) && (n->category == H_CAT_CHANCE || n->category == H_CAT_DECISION ||
+                                 n->category == H_CAT_FUNCTION);
 }
 static int node_has_table(h_node *n) {
   return n->category == H_CAT_UTILITY || (n->category != H_CAT_INSTANCE && n->kind >= 0);
@@ -470,7 +471,7 @@ double rng_normal(h_domain *d) {
 
 /* ---------- triangulation ---------- */
 static int tri_member(h_node *n) {
-  return n->category == H_CAT_CHANCE || n->category == H_CAT_DECISION;
+  return n->category == H_CAT_CHANCE || node_in_joint(n);
 }
 static double nweight(h_node *n) { return n->kind == H_KIND_DISCRETE ? n->nstates : 1; }
 

@@ -1,9 +1,9 @@
 /* Part of the stand-in for the native engine HAPI wraps (see engine.h).
  * Covers decisions and utilities (expected utilities, policy update, requisite parents/ancestors),
  * MAP configurations, sensitivity constants and sets, explanations, simulation and random deviates.
- * Plain: everything is computed by enumerating the joint configurations of the discrete chance and
- * decision nodes; policies are updated in one backward sweep (single policy update); evidence on
- * continuous nodes is ignored here, and continuous nodes are not simulated. */
+ * Plain: everything is computed by enumerating the joint configurations of the discrete chance,
+ * decision and function nodes; policies are updated in one backward sweep (single policy update);
+ * evidence on continuous nodes is ignored here, and continuous nodes are not simulated. */
 #include "engine.h"
 #include <math.h>
 #include <stdlib.h>
@@ -14,7 +14,7 @@ static int bad_node(h_node *n) {  /* 0 if n is a node of a compiled domain */
   return dom_need_compiled(n->dom);
 }
 
-static int need_joint(h_node *n) {  /* 0 if n is a discrete chance/decision node of a compiled domain */
+static int need_joint(h_node *n) {  /* 0 if n is a node of the joint of a compiled domain */
   if (bad_node(n)) return h_errcode;
   return n->disc_index >= 0 ? 0 : h_fail(H_ERR_USAGE);
 }
@@ -141,16 +141,27 @@ double h_node_get_max_utility(h_node *n) {
   return util_stats(n, &m, &v, &lo, &hi) ? -1 : hi;
 }
 
+static int *closure(h_node *n, int down);
+
 /* Backward sweep over the decisions: for each configuration of a decision's parents the policy
- * picks the state with the largest expected total utility (later decisions already updated). */
+ * picks the state with the largest expected total utility (later decisions already updated). The
+ * graph fixes the order: a decision's ancestors are fewer than those of each decision it precedes. */
 int h_domain_update_policies(h_domain *d) {
   H_BEGIN;
   if (!d) return h_fail(H_ERR_USAGE);
   if (dom_need_compiled(d)) return h_errcode;
   double *tu = total_utilities(d);
-  for (int i = d->ndisc - 1; i >= 0; i--) {
+  int *nanc = h_alloc(d->ndisc * sizeof(int) + 1), most = 0;
+  for (int i = 0; i < d->ndisc; i++) {
+    if (d->disc[i]->category != H_CAT_DECISION) continue;
+    int *anc = closure(d->disc[i], 0);
+    for (int j = 0; j < d->nnodes; j++) nanc[i] += anc[j];
+    if (nanc[i] > most) most = nanc[i];
+    free(anc);
+  }
+  for (int k = most; k >= 0; k--) for (int i = d->ndisc - 1; i >= 0; i--) {
     h_node *D = d->disc[i];
-    if (D->category != H_CAT_DECISION) continue;
+    if (D->category != H_CAT_DECISION || nanc[i] != k) continue;
     h_table *t = D->table;
     double *sc = h_alloc(t->size * sizeof(double));
     for (size_t c = 0; c < d->jsize; c++) sc[node_row(D, c)] += weight(d, c, D, 2) * tu[c];
@@ -163,7 +174,7 @@ int h_domain_update_policies(h_domain *d) {
     free(sc);
     dom_invalidate(d);
   }
-  free(tu);
+  free(tu); free(nanc);
   return dom_run(d, d->equilibrium == H_EQ_MAX ? H_EQ_MAX : H_EQ_SUM,
                  d->mode == H_MODE_FAST ? H_MODE_FAST : H_MODE_NORMAL);
 }

@@ -74,7 +74,7 @@ struct h_node {
   int is_input, is_output;
   h_node *class_node;           /* node of a class this domain node was unfolded from */
   int slice;                    /* DBN slice of the node, 0 outside time-sliced domains */
-  int disc_index;               /* position among dom->disc, -1 when not discrete chance/decision */
+  int disc_index;               /* position among dom->disc, -1 when not in the joint (node_in_joint) */
 };
 
 struct h_domain {
@@ -89,7 +89,7 @@ struct h_domain {
   int tm;                       /* triangulation method used */
   h_node **order; int norder;   /* elimination order */
   h_node **initial_order; int ninitial;
-  int ndisc; h_node **disc;     /* discrete chance and decision nodes, joint order */
+  int ndisc; h_node **disc;     /* discrete chance, decision and function nodes, joint order */
   size_t jsize; double *joint;  /* product of the discrete tables over disc */
   double *post;                 /* joint times findings, as at the last propagation */
   double pe;                    /* P(e) of the last propagation */
@@ -143,7 +143,7 @@ h_node *dom_find(h_domain *d, const char *name);
 int node_set_states(h_node *n, int nstates);  /* resizes labels, values, findings, tables */
 int node_add_parent(h_node *n, h_node *p);    /* resizes the table, keeps it uniform */
 int node_is_discrete(h_node *n);      /* kind discrete */
-int node_in_joint(h_node *n);         /* discrete chance or decision */
+int node_in_joint(h_node *n);         /* discrete chance, decision or function */
 void node_rebuild_table(h_node *n);   /* table over (parents..., node), uniform data */
 void **list_out(h_domain *d, h_node **nodes, int n);  /* null-terminated, engine owned */
 int list_in(void **list, h_node ***out);  /* counts a null-terminated list, returns length */

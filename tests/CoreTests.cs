@@ -202,6 +202,29 @@ potential (L) { data = (0.4 0.6); }
     }
 
     [Fact]
+    public void FunctionNodeTakesPartInInference()
+    {
+      Domain d = Parse(@"net { }
+node A { states = (""a0"" ""a1""); }
+function node F { states = (""f0"" ""f1""); }
+node C { states = (""c0"" ""c1""); }
+potential (A) { data = (0.3 0.7); }
+potential (F | A) { data = ((1 0) (0 1)); }
+potential (C | F) { data = ((0.9 0.1) (0.2 0.8)); }
+");
+      var f = (DiscreteFunctionNode)d.GetNodeByName("F");
+      var c = (DiscreteNode)d.GetNodeByName("C");
+      d.Compile();
+      Assert.Equal(0.3, f.GetBelief(0), 12);
+      Assert.Equal(0.41, c.GetBelief(0), 12);
+      f.SelectState(1);
+      d.Propagate();
+      Assert.Equal(0.7, d.GetNormalizationConstant(), 12);
+      Assert.Equal(0.2, c.GetBelief(0), 12);
+      Assert.Equal(0.8, c.GetBelief(1), 12);
+    }
+
+    [Fact]
     public void ImpossibleEvidenceFailsPropagation()
     {
       Domain d = Parse(ChainNet.Replace("(0.9 0.1) (0.2 0.8)", "(1 0) (1 0)"));

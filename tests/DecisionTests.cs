@@ -78,6 +78,35 @@ potential (C | A) { data = ((0.5 0.5) (0.1 0.9)); }
       d.Delete();
     }
 
+    // Umbrella is declared before Test, though Test comes first: Test -> T -> Umbrella.
+    [Fact]
+    public void PoliciesFollowTheGraphNotTheDeclarationOrder()
+    {
+      Domain d = Parse(@"net { }
+node W { states = (""rain"" ""sun""); }
+decision Umbrella { states = (""take"" ""leave""); }
+decision Test { states = (""no"" ""yes""); }
+node T { states = (""t0"" ""t1""); }
+utility U1 { }
+utility U2 { }
+utility UT { }
+potential (W) { data = (0.3 0.7); }
+potential (T | Test W) { data = (((0.5 0.5) (0.5 0.5)) ((0.9 0.1) (0.2 0.8))); }
+potential (Umbrella | Test T) { }
+potential (Test) { }
+potential (U1 | Umbrella W) { data = ((-5 -10) (-100 0)); }
+potential (U2 | Umbrella) { data = (-2 0); }
+potential (UT | Test) { data = (0 -3); }
+");
+      d.Compile();
+      d.UpdatePolicies();
+      // Test, then take after t0 (P = .41: -5*.27 - 10*.14 - 2*.41), leave after t1 (-100*.03): -3.57 - 3 - 3.
+      Assert.Equal(-9.57, d.GetExpectedUtility(), 9);
+      Assert.Equal(1, ((DiscreteNode)d.GetNodeByName("Test")).GetBelief(1), 9);
+      Assert.Equal(0.41, ((DiscreteNode)d.GetNodeByName("Umbrella")).GetBelief(0), 9);
+      d.Delete();
+    }
+
     [Fact]
     public void MapConfigurationsFollowTheExactJoint()
     {
