@@ -47,6 +47,8 @@ struct h_table {
   size_t size; double *data;
   double *mean, *cov;
   void **list;                  /* null-terminated copy of the node list handed out */
+  size_t nmix;                  /* marginal over one continuous node: (weight, mean, variance) of its
+                                 * nmix mixture components per row, kept in cov after the variances */
 };
 
 struct h_node {

@@ -70,6 +70,22 @@ static void cg_fill(h_domain *d, h_table *t) {
   free(cfg); free(w); free(m); free(v);
 }
 
+/* A table over one continuous node X keeps its exact posterior mixture per row, one component per
+ * row of X's own table, so its interval probabilities come from the table whatever the domain does later. */
+static void mix_fill(h_domain *d, h_table *t) {
+  h_node *x = t->cont[0];
+  size_t q = t->nmix = x->table->size, *cfg = h_alloc((t->n + 1) * sizeof *cfg);
+  t->cov = realloc(t->cov, t->size * (1 + 3 * q) * sizeof *t->cov);
+  memset(t->cov + t->size, 0, t->size * 3 * q * sizeof *t->cov);
+  for (size_t c = 0; c < d->jsize; c++) {
+    for (int i = 0; i < t->n; i++) cfg[i] = cfg_state(d, c, t->nodes[i]->disc_index);
+    double *e = t->cov + t->size + (tbl_index(t, cfg) * q + node_parent_row(x, c)) * 3;
+    e[0] += d->post[c];
+    node_cg_moments(x, c, &e[1], &e[2]);
+  }
+  free(cfg);
+}
+
 h_table *h_domain_get_marginal(h_domain *d, void **list) {
   H_BEGIN;
   if (dom_need_compiled(d)) return NULL;
@@ -88,6 +104,7 @@ h_table *h_domain_get_marginal(h_domain *d, void **list) {
     t = tbl_new(d, nd, dn, nc, cn);
     dom_post_marginal(d, nd, dn, t->data);  /* max-marginals in max equilibrium */
     if (nc) cg_fill(d, t);
+    if (nc == 1) mix_fill(d, t);
     d->tables = realloc(d->tables, (d->ntables + 1) * sizeof *d->tables);
     d->tables[d->ntables++] = t;
   }
@@ -152,6 +169,8 @@ static void permute(h_table *t, h_node **nd, h_node **nc) {
   for (int i = n - 1, s = 1; i >= 0; s *= nd[i]->nstates, i--) stride[i] = s;
   double *data = h_alloc(t->size * sizeof *data);
   double *mean = h_alloc((t->size * k + 1) * sizeof *mean), *cov = h_alloc((t->size * k * k + 1) * sizeof *cov);
+  size_t q3 = 3 * t->nmix;
+  double *mix = h_alloc((t->size * q3 + 1) * sizeof *mix);
   for (size_t o = 0; o < t->size; o++) {
     size_t r = 0;
     tbl_config(t, o, oc);
@@ -161,7 +180,9 @@ static void permute(h_table *t, h_node **nd, h_node **nc) {
       mean[r * k + j] = t->mean[o * k + cp[j]];
       for (int l = 0; l < k; l++) cov[(r * k + j) * k + l] = t->cov[(o * k + cp[j]) * k + cp[l]];
     }
+    if (q3) memcpy(mix + r * q3, t->cov + t->size + o * q3, q3 * sizeof *mix);
   }
+  if (q3) memcpy(t->cov + t->size, mix, t->size * q3 * sizeof *mix);
   memcpy(t->data, data, t->size * sizeof *data);
   if (k) {
     memcpy(t->mean, mean, t->size * k * sizeof *mean);
@@ -169,7 +190,7 @@ static void permute(h_table *t, h_node **nd, h_node **nc) {
     if (nc) memcpy(t->cont, nc, k * sizeof *nc);
   }
   memcpy(t->nodes, nd, n * sizeof *nd);
-  free(oc); free(stride); free(pos); free(cp); free(data); free(mean); free(cov);
+  free(oc); free(stride); free(pos); free(cp); free(data); free(mean); free(cov); free(mix);
 }
 
 /* A node's tables keep the shape (parents..., node) the rest of the stand-in relies on: reordering
@@ -241,17 +262,20 @@ static double normal_cdf(double x, double m, double v) {
   return 0.5 * erfc(-(x - m) / sqrt(2 * v));
 }
 
-/* One continuous node: its exact posterior mixture, one normal per joint configuration, whatever
- * discrete nodes the table spans (a table over the node alone holds only the moment-matched normal). */
+/* One continuous node: its exact posterior mixture as kept when the table was made, each row's
+ * components weighted by the table's own probability of that row (mean and cov hold only the
+ * moment-matched normal). */
 double h_table_compute_probability_of_interval(h_table *t, double x, double y) {
   H_BEGIN;
-  h_domain *d = t->dom;
-  if (t->ncont != 1 || x > y || dom_need_compiled(d)) return h_fail_d(H_ERR_USAGE);
-  double p = 0, w = 0, m, v;
-  for (size_t c = 0; c < d->jsize; c++) {
-    node_cg_moments(t->cont[0], c, &m, &v);
-    w += d->post[c];
-    p += d->post[c] * (normal_cdf(y, m, v) - (v <= 0 && x == m ? 0 : normal_cdf(x, m, v)));
+  if (t->ncont != 1 || !t->nmix || x > y) return h_fail_d(H_ERR_USAGE);
+  double p = 0, w = 0, *e = t->cov + t->size;
+  for (size_t r = 0; r < t->size; r++) {
+    double pr = 0, wr = 0;
+    for (size_t j = 0; j < t->nmix; j++, e += 3) {
+      wr += e[0];
+      pr += e[0] * (normal_cdf(y, e[1], e[2]) - (e[2] <= 0 && x == e[1] ? 0 : normal_cdf(x, e[1], e[2])));
+    }
+    if (wr > 0) { p += t->data[r] * pr / wr; w += t->data[r]; }
   }
   return w > 0 ? p / w : h_fail_d(H_ERR_USAGE);
 }
@@ -365,8 +389,8 @@ static int by_value(const void *a, const void *b) {
   return (x > y) - (x < y);
 }
 
-/* Zeroes the smallest joint entries whose mass together stays within epsilon, renormalizes the rest
- * and propagates the current findings on the result. */
+/* Zeroes the smallest joint entries whose mass together stays within epsilon, keeping at least the
+ * most probable one, renormalizes the rest and propagates the current findings on the result. */
 double h_domain_approximate(h_domain *d, double eps) {
   H_BEGIN;
   if (eps <= 0) return h_fail_d(H_ERR_USAGE);
@@ -375,7 +399,7 @@ double h_domain_approximate(h_domain *d, double eps) {
   double tot = 0, cut = 0;
   for (size_t c = 0; c < d->jsize; c++) { e[c].v = d->joint[c]; e[c].i = c; tot += e[c].v; }
   qsort(e, d->jsize, sizeof *e, by_value);
-  for (size_t c = 0; c < d->jsize && cut + e[c].v <= eps * tot; c++) { cut += e[c].v; d->joint[e[c].i] = 0; }
+  for (size_t c = 0; c + 1 < d->jsize && cut + e[c].v <= eps * tot; c++) { cut += e[c].v; d->joint[e[c].i] = 0; }
   free(e);
   for (size_t c = 0; c < d->jsize; c++) d->joint[c] *= tot / (tot - cut);
   d->approx_constant = (tot - cut) / tot;
@@ -430,8 +454,8 @@ static void copy_findings(h_domain *c, h_domain *d, int propagated) {
   }
 }
 
-/* Through the NET text; then the same elimination order, compilation, propagated state and entered
- * findings as the source. */
+/* Through the NET text; then the same time slices, elimination order, compilation, joint (as
+ * approximated), compression, propagated state and entered findings as the source. */
 h_domain *h_domain_clone(h_domain *d) {
   H_BEGIN;
   char *text = net_write(d);
@@ -440,6 +464,11 @@ h_domain *h_domain_clone(h_domain *d) {
   if (!c) return h_fail_null(h_errcode ? h_errcode : H_ERR_ERROR);
   c->tm = d->tm; c->max_sep_size = d->max_sep_size; c->max_sep_count = d->max_sep_count;
   c->concurrency = d->concurrency; c->grain = d->grain;
+  c->from_class = d->from_class; c->nslices = d->nslices; c->window_offset = d->window_offset; c->bk = d->bk;
+  for (int i = 0; i < d->nnodes; i++) {  /* time slices and the class nodes they were unfolded from */
+    h_node *y = dom_find(c, d->nodes[i]->name);
+    if (y) { y->slice = d->nodes[i]->slice; y->class_node = d->nodes[i]->class_node; }
+  }
   int st = 0;
   if (d->triangulated) {
     void **order = h_alloc((d->norder + 1) * sizeof *order);
@@ -448,6 +477,10 @@ h_domain *h_domain_clone(h_domain *d) {
     free(order);
   }
   if (!st && d->compiled) st = h_domain_compile(c);
+  if (!st && d->compiled && c->jsize == d->jsize) {  /* the joint as approximated, and compression */
+    memcpy(c->joint, d->joint, d->jsize * sizeof *d->joint);
+    c->approx_constant = d->approx_constant; c->compressed = d->compressed;
+  }
   if (!st && d->compiled && d->propagated && d->equilibrium != H_EQ_NONE) {
     copy_findings(c, d, 1);
     st = dom_run(c, d->equilibrium, d->mode);

@@ -132,6 +132,33 @@ potential (Y | A) { data = (normal (0, 1) normal (2, 3)); }
     }
 
     [Fact]
+    public void IntervalProbabilityComesFromTheTable()
+    {
+      // X | a0 ~ N(1, 4), X | a1 ~ N(6, 0.25); P(a0 | b1) = 2/15.
+      Domain d = Parse(@"node A { states = (""a0"" ""a1""); }
+node B { states = (""b0"" ""b1""); }
+continuous node X { }
+potential (A) { data = (0.35 0.65); }
+potential (B | A) { data = ((0.8 0.2) (0.3 0.7)); }
+potential (X | A) { data = (normal (1, 4) normal (6, 0.25)); }
+");
+      DiscreteNode a = (DiscreteNode)d.GetNodeByName("A"), b = (DiscreteNode)d.GetNodeByName("B");
+      d.Compile();
+      b.SelectState(1);
+      d.Propagate();
+      Table t = d.GetMarginal(List(d.GetNodeByName("X"))), ax = d.GetMarginal(List(a, d.GetNodeByName("X")));
+      b.SelectState(0);
+      d.Propagate();
+      Assert.Equal(0.108878, t.ComputeProbabilityOfInterval(0, 5), 6);
+      d.Uncompile();
+      Assert.Equal(0.108878, t.ComputeProbabilityOfInterval(0, 5), 6);
+      Assert.Equal(0.108878, ax.ComputeProbabilityOfInterval(0, 5), 6);
+      ax.SetData(new double[] { 1, 0 });  // a0 alone: Phi(2) - Phi(-0.5)
+      Assert.Equal(0.668712, ax.ComputeProbabilityOfInterval(0, 5), 6);
+      d.Delete();
+    }
+
+    [Fact]
     public void EntropyMutualInformationAndConflict()
     {
       Domain d = Parse(Chain);
@@ -260,6 +287,44 @@ potential (B | A) { data = ((1 0) (0.2 0.8)); }
       d.Delete();
       Assert.True(e.IsAlive());
       e.Delete();
+    }
+
+    [Fact]
+    public void ApproximateBeyondTheMassKeepsTheMostProbable()
+    {
+      Domain d = Parse(Chain);
+      d.Compile();
+      Assert.Equal(0.504, d.Approximate(2), 12);  // (a1, b1, c1) alone
+      d.Propagate();
+      Assert.Equal(1.0, ((DiscreteNode)d.GetNodeByName("A")).GetBelief(1), 12);
+      Assert.Equal(1.0, ((DiscreteNode)d.GetNodeByName("C")).GetBelief(1), 12);
+      d.Delete();
+    }
+
+    [Fact]
+    public void CloneKeepsApproximationCompressionAndTimeSlices()
+    {
+      Domain d = Parse(Chain);
+      d.Compile();
+      d.Compress();
+      d.Approximate(0.1);
+      Domain e = (Domain)d.Clone();
+      Assert.True(e.IsCompressed());
+      Assert.NotEqual(0.41, ((DiscreteNode)d.GetNodeByName("B")).GetBelief(0), 6);  // exact P(b0)
+      Assert.Equal(((DiscreteNode)d.GetNodeByName("B")).GetBelief(0), ((DiscreteNode)e.GetNodeByName("B")).GetBelief(0), 12);
+
+      // X0 is the temporal clone of X: P(X0) = (0.6 0.4), P(X | X0) = (0.9 0.1)(0.3 0.7).
+      var cc = new ClassCollection();
+      cc.ParseClasses(@"class K { node X { states = (""a"" ""b""); } node X0 { states = (""a"" ""b""); temporal = ""X""; }
+potential (X0) { data = (0.6 0.4); } potential (X | X0) { data = ((0.9 0.1) (0.3 0.7)); } }", new DefaultClassParseListener());
+      Domain t = new Domain(cc.GetClassByName("K"), 2);
+      t.Compile();
+      t.MoveDBNWindow(1);
+      Domain u = (Domain)t.Clone();
+      Assert.Equal(1UL, u.GetDBNWindowOffset());
+      u.ComputeDBNPredictions(1);  // slice 2 of the moved window is time 3: P(a) = 0.73056
+      Assert.Equal(0.73056, ((DiscreteNode)u.GetNodeByName("T2.X")).GetPredictedBelief(0, 0), 12);
+      d.Delete(); e.Delete(); t.Delete(); u.Delete();
     }
 
     [Fact]
