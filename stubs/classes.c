@@ -178,7 +178,7 @@ static h_domain *flat(h_domain *c)
   h_domain *d = dom_new(0);
   if (unfold(d, c, "", NULL)) { dom_free(d); return NULL; }
   if (!c->slot) { made = realloc(made, (++nmade + 1) * sizeof *made); made[c->slot = nmade] = c; }
-  d->from_class = c; d->slot = c->slot;
+  d->slot = c->slot;
   return d;
 }
 
@@ -218,7 +218,7 @@ h_domain *h_class_create_dbn_domain(h_domain *c, size_t n)
   }
   free(prev); free(cur);
   dom_free(f);
-  d->from_class = c; d->slot = c->slot; d->nslices = n; d->window_offset = 0;
+  d->slot = c->slot; d->nslices = n; d->window_offset = 0;
   return d;
 }
 

@@ -112,7 +112,7 @@ struct h_domain {
   /* explanations */
   size_t nexpl; h_node ***expl; double *expl_score; int expl_valid;
   /* classes and time-sliced domains */
-  h_domain *from_class; size_t nslices; long window_offset;
+  size_t nslices; long window_offset;
   h_node **ijt; int nijt; int bk;
   size_t *jstride;              /* joint stride of disc[i] (core.c) */
   size_t slot;                  /* class: its slot in classes.c's registry; domain: its class's (0: none) */

@@ -464,7 +464,7 @@ h_domain *h_domain_clone(h_domain *d) {
   if (!c) return h_fail_null(h_errcode ? h_errcode : H_ERR_ERROR);
   c->tm = d->tm; c->max_sep_size = d->max_sep_size; c->max_sep_count = d->max_sep_count;
   c->concurrency = d->concurrency; c->grain = d->grain;
-  c->from_class = d->from_class; c->nslices = d->nslices; c->window_offset = d->window_offset; c->bk = d->bk;
+  c->slot = d->slot; c->nslices = d->nslices; c->window_offset = d->window_offset; c->bk = d->bk;
   for (int i = 0; i < d->nnodes; i++) {  /* time slices and the class nodes they were unfolded from */
     h_node *y = dom_find(c, d->nodes[i]->name);
     if (y) { y->slice = d->nodes[i]->slice; y->class_node = d->nodes[i]->class_node; }
