@@ -1,5 +1,5 @@
 /* Part of the stand-in for the native inference engine HAPI wraps (see engine.h).
- * Covers issue 3: marginal tables and the Table calls (data, configurations, reordering, CG moments,
+ * Covers marginal tables and the Table calls (data, configurations, reordering, CG moments,
  * interval probabilities), entropy, mutual information, conflict, d-separation, compression,
  * approximation, the one junction tree, concurrency and separator settings, clones, knowledge bases,
  * numbered-node state values and quantiles.

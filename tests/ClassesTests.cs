@@ -38,7 +38,7 @@ namespace HAPI.Tests
   potential (X | X0) { data = ((0.9 0.1) (0.3 0.7)); }
 }
 ";
-    // The chain of issue 10: M0 the temporal clone of M, O (three states) observed from M.
+    // A time-sliced chain: M0 the temporal clone of M, O (three states) observed from M.
     const string HmmNet = @"class Chain
 {
   node M { states = (""s0"" ""s1""); }

@@ -7,7 +7,7 @@ namespace HAPI.Tests
   using Xunit;
 
   /// <summary>
-  /// Issue 4: influence diagrams, MAP configurations, sensitivity, explanations, simulation, random numbers.
+  /// Influence diagrams, MAP configurations, sensitivity, explanations, simulation, random numbers.
   /// </summary>
   public class DecisionTests
   {

@@ -7,7 +7,7 @@ namespace HAPI.Tests
   using Xunit;
 
   /// <summary>
-  /// Cases, data sets and learning (issue 5), through HAPI as a user calls it.
+  /// Cases, data sets and learning, through HAPI as a user calls it.
   /// </summary>
   public class LearningTests
   {
