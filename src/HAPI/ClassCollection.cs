@@ -37,14 +37,14 @@ namespace HAPI
     public unsafe void ParseClasses(string netStringOrFileName, ClassParseListener parseListener)
     {
       ExceptionIxsazo.ThrowArgumentIsNull(netStringOrFileName);
-      int parseListener_r = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
+      int parseListener_ref = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
       try
       {
-        ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_net_parse_classes(hcs_CApi.hcs_C.UTF8(netStringOrFileName), hcs_myPointer(), hcs_CApi.hcs_C.hcs_get_class_handler, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r));
+        ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_net_parse_classes(hcs_CApi.hcs_C.UTF8(netStringOrFileName), hcs_myPointer(), hcs_CApi.hcs_C.hcs_get_class_handler, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref));
       }
       finally
       {
-        hcs_Manager.hcs_DeleteHObject(parseListener_r);
+        hcs_Manager.hcs_DeleteHObject(parseListener_ref);
       }
     }
 

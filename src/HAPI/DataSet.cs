@@ -218,8 +218,8 @@ namespace HAPI
 				// UTF-16, other platforms as UTF-8.
 				ExceptionIxsazo.ThrowException(
 					System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ?
-					hcs_CApi.hcs_C.h_ds_save(hcs_myPointer(), fileName, (System.Int32)delimiter) :
-					hcs_CApi.hcs_C.h_ds_save(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), (System.Int32)delimiter));
+					hcs_CApi.hcs_C.h_ds_save(hcs_myPointer(), fileName, delimiter) :
+					hcs_CApi.hcs_C.h_ds_save(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), delimiter));
 			}
 		}
 		unsafe public string ToCSVString(char delimiter)
@@ -245,14 +245,13 @@ namespace HAPI
 				// so they are checked before w is trusted to size the array.
 				ExceptionIxsazo.ThrowException();
 
-				double[] i = new double[(w) + 1];
+				double[] bounds = new double[(w) + 1];
 				for (System.UInt64 v = 0; v <= (w); v++)
 				{
-					// Reads the v-th double at byte offset v*8 from the native buffer.
-					i[v] = *(double*)((System.Byte*)((void*)o) + (v) * 8);
+					bounds[v] = o[v];
 				}
-				hcs_CApi.hcs_C.hcs_free((void*)o);
-				return i;
+				hcs_CApi.hcs_C.hcs_free(o);
+				return bounds;
 			}
 		}
 	}

@@ -16,7 +16,7 @@ namespace HAPI
 			// continues.
 			try
             {
-				cc.ParseClasses(className + ".net", (ClassParseListener)this);
+				cc.ParseClasses(className + ".net", this);
             }
 			catch (ExceptionIxsazo e)
             {

@@ -108,7 +108,7 @@ namespace HAPI
 
 				ExceptionIxsazo.ThrowIfUnderZero(o);
 
-				return (System.Int64)o;
+				return o;
 			}
 		}
 		unsafe public string GetStateLabel(System.UInt64 state)
@@ -156,24 +156,24 @@ namespace HAPI
 		{
 			unchecked
 			{
-				double[] i = new double[4];
-				fixed (double* a = &i[0], b = &i[1], c = &i[2], d = &i[3])
+				double[] constants = new double[4];
+				fixed (double* a = &constants[0], b = &constants[1], c = &constants[2], d = &constants[3])
 				{
 					ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_node_get_sensitivity_constants(hcs_myPointer(), hcs_TypePruner.prune(index), a, b, c, d));
 				}
-				return i;
+				return constants;
 			}
 		}
 		unsafe public double[] GetSensitivityConstants(System.UInt64 index, System.UInt64 output)
 		{
 			unchecked
 			{
-				double[] i = new double[4];
-				fixed (double* a = &i[0], b = &i[1], c = &i[2], d = &i[3])
+				double[] constants = new double[4];
+				fixed (double* a = &constants[0], b = &constants[1], c = &constants[2], d = &constants[3])
 				{
 					ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_node_get_sensitivity_constants_by_output(hcs_myPointer(), hcs_TypePruner.prune(index), hcs_TypePruner.prune(output), a, b, c, d));
 				}
-				return i;
+				return constants;
 			}
 		}
 		unsafe public double GetBelief(System.UInt64 state)
@@ -253,7 +253,7 @@ namespace HAPI
 			{
 				// Overload without a second node: passes a null node and state 0 to the same
 				// native call.
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_node_compute_explanation_data(hcs_myPointer(), hcs_TypePruner.prune(state), (void*)0, (System.UInt64)0, hcs_TypePruner.prune(maxSubsetSize)));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_node_compute_explanation_data(hcs_myPointer(), hcs_TypePruner.prune(state), null, 0, hcs_TypePruner.prune(maxSubsetSize)));
 			}
 		}
 		unsafe public double GetPredictedBelief(System.UInt64 state, System.UInt64 time)

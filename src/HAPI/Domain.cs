@@ -120,7 +120,7 @@ namespace HAPI {
 			// The listener is registered under an integer reference that travels to the native
 			// error handler as an opaque pointer-sized context value; a null listener is still
 			// wrapped and registered.
-			int parseListener_r = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
+			int parseListener_ref = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
 			bool tryParseAsNetString = false;
 			if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) {
 				int type = hcs_CApi.hcs_C._h_string_is_net_description(hcs_CApi.hcs_C.UTF8(netStringOrFileName));
@@ -134,18 +134,17 @@ namespace HAPI {
 
 			void* d;
 			if (tryParseAsNetString) // assume that it is a net string description if Windows utf-16
-				d = hcs_CApi.hcs_C.hcs_net_parse_domain_utf16(netStringOrFileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r);
+				d = hcs_CApi.hcs_C.hcs_net_parse_domain_utf16(netStringOrFileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref);
 			else
-				d = hcs_CApi.hcs_C.h_net_parse_domain(hcs_CApi.hcs_C.UTF8(netStringOrFileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r);
+				d = hcs_CApi.hcs_C.h_net_parse_domain(hcs_CApi.hcs_C.UTF8(netStringOrFileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref);
 			// The listener reference is released right after parsing and before the null check, so
 			// it is not leaked when parsing fails; the native side must not keep the reference
 			// beyond this call.
-			hcs_Manager.hcs_DeleteHObject(parseListener_r);
+			hcs_Manager.hcs_DeleteHObject(parseListener_ref);
 			ExceptionIxsazo.ThrowIfNull(d);
 
 			hcs_hobject = new hcs_HObject(this, d);
-			int backref_ref = hcs_Manager.hcs_NewRef(hcs_hobject);
-			hcs_CApi.hcs_C.h_network_set_backpointer(hcs_myPointer(), backref_ref, hcs_Manager.hcs_delete);
+			hcs_CApi.hcs_C.h_network_set_backpointer(hcs_myPointer(), hcs_Manager.hcs_NewRef(hcs_hobject), hcs_Manager.hcs_delete);
 			}
 		}
 
@@ -275,7 +274,7 @@ namespace HAPI {
 			unsafe {
 			// The managed enum values are cast straight to the native type, so TriangulationMethod
 			// must keep numbers identical to the native enum.
-			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)(int)method));
+			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)method));
 			}
 		}
 
@@ -453,8 +452,8 @@ namespace HAPI {
 			ExceptionIxsazo.ThrowArgumentIsNull(source == null || hard == null);
 			// A one-element array holding only null acts as an empty, null-terminated node list
 			// for the soft set.
-			void*[] empty_handle = new void*[] {null};
-			return new NodeList(hcs_CApi.hcs_C.h_domain_get_d_connected_nodes(hcs_myPointer(), source.hcs_GetNodeHObjects(), hard.hcs_GetNodeHObjects(), empty_handle));
+			void*[] empty_list = new void*[] {null};
+			return new NodeList(hcs_CApi.hcs_C.h_domain_get_d_connected_nodes(hcs_myPointer(), source.hcs_GetNodeHObjects(), hard.hcs_GetNodeHObjects(), empty_list));
 			}
 		}
 		public NodeList GetDSeparatedNodes(NodeList source, NodeList hard, NodeList soft) {
@@ -468,8 +467,8 @@ namespace HAPI {
 			ExceptionIxsazo.ThrowArgumentIsNull(source == null || hard == null);
 			// A one-element array holding only null acts as an empty, null-terminated node list
 			// for the soft set.
-			void*[] empty_handle = new void*[] {null};
-			return new NodeList(hcs_CApi.hcs_C.h_domain_get_d_separated_nodes(hcs_myPointer(), source.hcs_GetNodeHObjects(), hard.hcs_GetNodeHObjects(), empty_handle));
+			void*[] empty_list = new void*[] {null};
+			return new NodeList(hcs_CApi.hcs_C.h_domain_get_d_separated_nodes(hcs_myPointer(), source.hcs_GetNodeHObjects(), hard.hcs_GetNodeHObjects(), empty_list));
 			}
 		}
 
@@ -877,16 +876,16 @@ namespace HAPI {
 		public void ParseCase(string fileName, ParseListener parseListener) {
 			unsafe {
 			ExceptionIxsazo.ThrowArgumentIsNull(fileName);
-			int parseListener_r = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
+			int parseListener_ref = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
 			// The finally block releases the listener reference even if parsing throws.
 			try {
 			    if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_case(hcs_myPointer(), fileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_case(hcs_myPointer(), fileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref));
 			    else
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_case(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_case(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref));
 			}
 			finally {
-				hcs_Manager.hcs_DeleteHObject(parseListener_r);
+				hcs_Manager.hcs_DeleteHObject(parseListener_ref);
 			}
 			}
 		}
@@ -900,16 +899,16 @@ namespace HAPI {
 		public void ParseCases(string fileName, ParseListener parseListener) {
 			unsafe {
 			ExceptionIxsazo.ThrowArgumentIsNull(fileName);
-			int parseListener_r = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
+			int parseListener_ref = hcs_Manager.hcs_NewRef(new hcs_HObject(parseListener, null));
 			// The finally block releases the listener reference even if parsing throws.
 			try {
 			    if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_cases(hcs_myPointer(), fileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_cases(hcs_myPointer(), fileName, hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref));
 			    else
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_cases(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_r));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_parse_cases(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), hcs_CApi.hcs_C.hcs_error_handler, (void*)parseListener_ref));
 			}
 			finally {
-				hcs_Manager.hcs_DeleteHObject(parseListener_r);
+				hcs_Manager.hcs_DeleteHObject(parseListener_ref);
 			}
 			}
 		}
@@ -957,9 +956,9 @@ namespace HAPI {
 			unsafe {
 			ExceptionIxsazo.ThrowArgumentIsNull(fileName);
 			if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_as_kb(hcs_myPointer(), fileName, (byte[])null));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_as_kb(hcs_myPointer(), fileName, null));
 			else
-				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_as_kb(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), (byte[])null));
+				ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_as_kb(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), null));
 			}
 		}
 
@@ -1018,9 +1017,9 @@ namespace HAPI {
 			}
 			else {
 				if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				    ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_cases(hcs_myPointer(), fileName, nodes.hcs_GetNodeHObjects(), (long*)null, caseCounts ? 1 : 0, hcs_CApi.hcs_C.UTF8(separator), hcs_CApi.hcs_C.UTF8(missingData)));
+				    ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_cases(hcs_myPointer(), fileName, nodes.hcs_GetNodeHObjects(), null, caseCounts ? 1 : 0, hcs_CApi.hcs_C.UTF8(separator), hcs_CApi.hcs_C.UTF8(missingData)));
 				else
-				    ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_cases(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), nodes.hcs_GetNodeHObjects(), (long*)null, caseCounts ? 1 : 0, hcs_CApi.hcs_C.UTF8(separator), hcs_CApi.hcs_C.UTF8(missingData)));
+				    ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_save_cases(hcs_myPointer(), hcs_CApi.hcs_C.UTF8(fileName), nodes.hcs_GetNodeHObjects(), null, caseCounts ? 1 : 0, hcs_CApi.hcs_C.UTF8(separator), hcs_CApi.hcs_C.UTF8(missingData)));
 			}
 			}
 		}
@@ -1289,16 +1288,16 @@ namespace HAPI {
 		public ulong[] GetMAPConfiguration(ulong index) {
 			unsafe {
 			ulong* r = hcs_CApi.hcs_C.h_domain_get_map_configuration(hcs_myPointer(), hcs_TypePruner.prune(index));
-			ExceptionIxsazo.ThrowIfNull((void*)r);
+			ExceptionIxsazo.ThrowIfNull(r);
 			// The native result carries no length, so the array size is taken from the node count
 			// recorded by the most recent FindMAPConfigurations call. Calling this before any
 			// search yields an empty array, and a later search with a different node list changes
 			// the size of every subsequent result.
-			ulong[] r_pruned = new ulong[_num_nodes_in_last_call_to_FindMAPConfigurations];
+			ulong[] configuration = new ulong[_num_nodes_in_last_call_to_FindMAPConfigurations];
 			for (ulong i = 0; i < _num_nodes_in_last_call_to_FindMAPConfigurations; ++i) {
-				r_pruned[i] = hcs_TypePruner.prune((ulong)r[i]);
+				configuration[i] = hcs_TypePruner.prune(r[i]);
 			}
-			return r_pruned;
+			return configuration;
 			}
 		}
 
@@ -1355,13 +1354,13 @@ namespace HAPI {
 		public void TriangulateDBN(TriangulationMethod method) {
 			// The method is passed by a numeric cast, with the same requirement as Triangulate.
 			unsafe {
-			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate_dbn(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)(int)method));
+			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate_dbn(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)method));
 			}
 		}
 
 		public void TriangulateDBNForBK(TriangulationMethod method) {
 			unsafe {
-			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate_dbn_for_bk(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)(int)method));
+			ExceptionIxsazo.ThrowException(hcs_CApi.hcs_C.h_domain_triangulate_dbn_for_bk(hcs_myPointer(), (hcs_HType.h_triangulation_method_t)method));
 			}
 		}
 

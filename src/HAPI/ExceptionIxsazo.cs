@@ -113,7 +113,7 @@ namespace HAPI
     /// </summary>
     internal static bool CheckBoolean(int value)
     {
-      ThrowIfUnderZero((long)value);
+      ThrowIfUnderZero(value);
       return value != 0;
     }
 

@@ -49,7 +49,6 @@ namespace HAPI
       hcs_hobject =new hcs_CSCallback.hcs_HObject(this,hcs_tablePtr);
       hcs_CApi.hcs_C.h_table_set_backpointer(hcs_myPointer(), 
       hcs_CSCallback.hcs_Manager.hcs_NewRef(hcs_hobject),hcs_CSCallback.hcs_Manager.hcs_delete);
-      return;
     }
 
 
@@ -185,7 +184,7 @@ namespace HAPI
         public unsafe void    GetData( ref double [] data,  ulong  start,  ulong  count)
         {
            // The destination is filled from index 0, not from start.
-           ExceptionIxsazo.ThrowArgumentIsNull((object)data);
+           ExceptionIxsazo.ThrowArgumentIsNull(data);
            ulong                                                                          size           =GetSizeNative(); 
            ulong                                                                          newStart       =hcs_TypePruner.prune(start);
            ulong                                                                          newCount       =hcs_TypePruner.prune(count);
@@ -250,7 +249,7 @@ namespace HAPI
       public unsafe double   GetMean( ulong  i, ContinuousChanceNode  node)
       {
            // A null node is rejected before its pointer is read.
-           ExceptionIxsazo.ThrowArgumentIsNull((object)node);
+           ExceptionIxsazo.ThrowArgumentIsNull(node);
            double mean = hcs_CApi.hcs_C.                                     h_table_get_mean(hcs_myPointer(),hcs_TypePruner.prune(i),node.hcs_myPointer());
            // As with the covariance, the status is checked after the returned value is received.
            ExceptionIxsazo.ThrowException();
@@ -285,7 +284,7 @@ namespace HAPI
       ///
       public unsafe double    GetVariance( ulong  i, ContinuousChanceNode  node)
       {
-          ExceptionIxsazo.ThrowArgumentIsNull((object)node);
+          ExceptionIxsazo.ThrowArgumentIsNull(node);
           // The row is a row of the table, pruned like every other index here.
           double variance = hcs_CApi.hcs_C.                                     h_table_get_variance(hcs_myPointer(), hcs_TypePruner.prune(i),node.hcs_myPointer());
           ExceptionIxsazo.ThrowException();
@@ -306,7 +305,7 @@ namespace HAPI
 
       public unsafe void    ReorderNodes( NodeList  nodes)
       {
-          ExceptionIxsazo.ThrowArgumentIsNull((object)nodes);
+          ExceptionIxsazo.ThrowArgumentIsNull(nodes);
           // The list must have one node per table dimension; the native status reports a mismatch.
           ExceptionIxsazo.ThrowException( hcs_CApi.hcs_C.h_table_reorder_nodes( hcs_myPointer(), nodes.hcs_GetNodeHObjects()));
       }
@@ -322,7 +321,7 @@ namespace HAPI
 
       public unsafe      void  SetData( double []  newData  )
       {
-          ExceptionIxsazo.ThrowArgumentIsNull((object)newData);
+          ExceptionIxsazo.ThrowArgumentIsNull(newData);
           ulong                                     size   =GetSizeNative(); 
 
           // Length must equal the size exactly. Example: a table of 8 entries accepts only an
@@ -368,7 +367,7 @@ namespace HAPI
 
       public unsafe    void SetData( double []  data,  ulong  start,  ulong  count)
       {
-        ExceptionIxsazo.ThrowArgumentIsNull((object)data);
+        ExceptionIxsazo.ThrowArgumentIsNull(data);
         ulong size= GetSizeNative();
         ulong newStart=hcs_TypePruner.prune(start);
         ulong newCount= hcs_TypePruner.prune(count);
@@ -462,7 +461,7 @@ namespace HAPI
       ///
       public unsafe ulong     GetIndex( ref ulong [] configuration)
       {
-          ExceptionIxsazo.ThrowArgumentIsNull((object)configuration);
+          ExceptionIxsazo.ThrowArgumentIsNull(configuration);
           // The array needs at least rank entries. A longer array is accepted, and all of its
           // entries are copied.
           if(configuration.Length< (System.Int64)(hcs_CApi.hcs_C.h_table_d_rank(hcs_myPointer())))
@@ -500,7 +499,7 @@ namespace HAPI
       /// </param>
       public unsafe void    GetConfiguration( ref ulong [] configuration,  ulong  index)
       {
-          ExceptionIxsazo.ThrowArgumentIsNull((object)configuration);
+          ExceptionIxsazo.ThrowArgumentIsNull(configuration);
           ulong         newIndex      =hcs_TypePruner.prune(index);
           // Needs at least rank entries and an index below the size. Example: a table of size 6
           // rejects index 6.

@@ -947,15 +947,15 @@ using HAPI;
       // One byte more than the encoded length is allocated. A new array is zero-filled, so that
       // last byte is the terminator. For "hi" GetByteCount is 2 and the array is 3 bytes: 0x68
       // 0x69 0x00. For "é" it is 2 bytes plus the terminator, 3 in all.
-      byte[] len = new byte[Encoding.UTF8.GetByteCount(str) + 1];
+      byte[] buffer = new byte[Encoding.UTF8.GetByteCount(str) + 1];
       // The whole string is encoded starting at offset 0, filling exactly GetByteCount bytes and
       // leaving the final zero untouched. Writing at any other offset, or sizing by str.Length,
       // would lose or overwrite characters when non-ASCII text takes more than one byte per char.
-      Encoding.UTF8.GetBytes(str, 0, str.Length, len, 0);
+      Encoding.UTF8.GetBytes(str, 0, str.Length, buffer, 0);
 
       // The returned array includes the terminator, so its Length is one more than the UTF-8 byte
       // count.
-      return len;
+      return buffer;
     }
 
     /// <summary>
@@ -969,14 +969,14 @@ using HAPI;
       // The (int) cast keeps only the low 32 bits of the pointer value. That is enough because the
       // value was made from an int handle. The object found must wrap a ParseListener, or the cast
       // throws inside a native callback.
-      HAPI.ParseListener parser = (HAPI.ParseListener)(hcs_Manager.hcs_GetHObject((int)data).hcs_GetCSApiObject());
+      HAPI.ParseListener listener = (HAPI.ParseListener)(hcs_Manager.hcs_GetHObject((int)data).hcs_GetCSApiObject());
       // A missing listener is allowed. With no listener the error is dropped, and the native
       // parser still reports failure through its return value.
-      if (parser != null)
+      if (listener != null)
       {
         // The message arrives as native UTF-8 and is decoded to a managed string before it reaches
         // the listener. The line number is passed through unchanged as an unsigned 64-bit value.
-        parser.ParseError(line_number, UTF8ToString(message));
+        listener.ParseError(line_number, UTF8ToString(message));
       }
     }
 
@@ -996,8 +996,7 @@ using HAPI;
     /// </summary>
     internal static unsafe void *_h_class_get_class_from_list(void **list, int index)
     {
-      // The cast to void** makes the addition step in whole pointers rather than single bytes.
-      return *((void **)list + index);
+      return *(list + index);
     }
 
     /// <summary>
@@ -1013,16 +1012,16 @@ using HAPI;
       hcs_HObject temp_cc = hcs_Manager.hcs_GetHObject((int)cc_ref);
       // The listener handle arrives through the generic data argument of the parse call. That
       // argument must hold the handle of a ClassParseListener wrapper.
-      hcs_HObject temp_reciever = hcs_Manager.hcs_GetHObject((int)data);
+      hcs_HObject temp_receiver = hcs_Manager.hcs_GetHObject((int)data);
 
       // The cast requires the collection handle to map to a ClassCollection wrapper.
       HAPI.ClassCollection cc = (HAPI.ClassCollection)(temp_cc.hcs_GetCSApiObject());
       // Unlike the parse error callback, this one does not check for null. A listener must always
       // be registered when classes are parsed.
-      HAPI.ClassParseListener reciever = (HAPI.ClassParseListener)(temp_reciever.hcs_GetCSApiObject());
+      HAPI.ClassParseListener receiver = (HAPI.ClassParseListener)(temp_receiver.hcs_GetCSApiObject());
       // The listener gets the decoded class name and the collection it should add that class to.
       // Any class it inserts is expected to land in cc before the native parser continues.
-      reciever.InsertClass(UTF8ToString(class_name), cc);
+      receiver.InsertClass(UTF8ToString(class_name), cc);
     }
 
     /// <summary>
@@ -1040,7 +1039,7 @@ using HAPI;
     {
       // Pointer arithmetic on void** advances by whole pointer-sized slots. Index 3 reads the
       // fourth pointer, 24 bytes in on x64.
-      return *((void **)list + index);
+      return *(list + index);
     }
 
     /// <summary>
@@ -1051,7 +1050,7 @@ using HAPI;
     {
       // Each element is a native clique handle. It is returned as is, without being wrapped or
       // checked.
-      return *((void **)list + index);
+      return *(list + index);
     }
 
     /// <summary>
@@ -1062,7 +1061,7 @@ using HAPI;
     {
       // The element is returned as a raw pointer. Ownership of the expression stays with the
       // native side.
-      return *((void **)list + index);
+      return *(list + index);
     }
 
 
