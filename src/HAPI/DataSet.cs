@@ -1,4 +1,3 @@
-using Int8 = System.SByte;
 namespace HAPI
 {
 	/// <summary>

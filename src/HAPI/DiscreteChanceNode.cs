@@ -12,21 +12,12 @@ namespace HAPI
 		/// </summary>
 		internal DiscreteChanceNode(NetworkModel hcs_belongsTo, hcs_CSCallback.hcs_HType.h_node_subtype_t hcs_subtype) : base(hcs_belongsTo, hcs_CSCallback.hcs_HType.h_node_category_t.h_category_chance, hcs_subtype)
         {
-            unchecked
-            {
-            }
         }
         unsafe internal DiscreteChanceNode(void* hcs_nodePtr) : base(hcs_nodePtr)
 		{
-            unchecked
-            {
-            }
         }
 		internal DiscreteChanceNode(hcs_CSCallback.hcs_HObject hcs_my_hobject, hcs_CSCallback.hcs_HType.h_node_subtype_t hcs_subtype) : base(hcs_my_hobject, hcs_CSCallback.hcs_HType.h_node_category_t.h_category_chance, hcs_subtype)
         {
-            unchecked
-            {
-            }
         }
 		public override Node.Category GetCategory()
 		{

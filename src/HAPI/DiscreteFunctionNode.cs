@@ -8,21 +8,12 @@ namespace HAPI
 	{
 		internal DiscreteFunctionNode(NetworkModel hcs_belongsTo, hcs_CSCallback.hcs_HType.h_node_subtype_t hcs_subtype) : base(hcs_belongsTo, hcs_CSCallback.hcs_HType.h_node_category_t.h_category_function, hcs_subtype)
         {
-            unchecked
-            {
-            }
         }
         unsafe internal DiscreteFunctionNode(void* hcs_nodePtr) : base(hcs_nodePtr)
 		{
-            unchecked
-            {
-            }
         }
 		internal DiscreteFunctionNode(hcs_CSCallback.hcs_HObject hcs_my_hobject, hcs_CSCallback.hcs_HType.h_node_subtype_t hcs_subtype) : base(hcs_my_hobject, hcs_CSCallback.hcs_HType.h_node_category_t.h_category_function, hcs_subtype)
         {
-            unchecked
-            {
-            }
         }
 		public override Node.Category GetCategory()
 		{

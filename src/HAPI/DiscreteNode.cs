@@ -10,15 +10,9 @@ namespace HAPI
 		internal DiscreteNode(NetworkModel hcs_belongsTo, hcs_CSCallback.hcs_HType.h_node_category_t hcs_category, hcs_CSCallback.hcs_HType.h_node_subtype_t hcs_subtype)
             : base(hcs_belongsTo, hcs_category, hcs_CSCallback.hcs_HType.h_node_kind_t.h_kind_discrete, hcs_subtype)
         {
-            unchecked
-            {
-            }
         }
         unsafe internal DiscreteNode(void* hcs_nodePtr) : base(hcs_nodePtr)
 		{
-            unchecked
-            {
-            }
         }
 		/// <summary>
 		/// Used to retype an existing native object: the base sets up the handle, then the native
