@@ -191,7 +191,7 @@ namespace HAPI
            // The segment must fit both the table and the destination. Example: size 12, start 10,
            // count 3 gives 13, which is more than 12, so it is rejected. The same count with a
            // destination of length 2 is also rejected.
-           if(newStart+newCount>(size) || (System.Int64)(newCount)>(System.Int64)( data.Length))
+           if(newStart+newCount>(size) || (System.Int64)(newCount)> data.Length)
            {
              throw new ExceptionUsage(hcs_HAPIConstants.hcs_array_exceeds_table_length);
            }
